@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public enum ObstackleType{
+	Normal,
+	NoDoubleJump,
+	BottomSpike,   //休息區 - same hit event... name just for level design...
+	Static
+}
+
+/// <summary>
+/// Obstacles are always active and hurt the hero on any contact; MyType is not read here.
+/// </summary>
+public class ObstacleHitObject : MonoBehaviour, IHitObject {
+	public ObstackleType MyType;
+
+	private Transform _transform;
+
+	private void Awake(){
+		_transform = transform;
+	}
+
+	#region IHitObject implementation
+
+	public Transform PublicTransform {get{return _transform;}}
+
+    public bool IsActive {
+		get{return true;}
+    }
+
+    //these thress functions are all meanless - just called as empty event
+    public bool OnMainCharacterHit(Vector3 otherPos, Bounds otherBounds, float minHorizontalOverlapToHit){
+        // Always true: touching an obstacle always hurts.
+        return true;
+    }
+
+    public bool OnBulletHit(Vector3 otherPos){
+		return true;
+    }
+	#endregion
+}

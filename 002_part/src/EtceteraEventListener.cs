@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; adds nothing beyond MonoBehaviour.
+/// </summary>
+public class EtceteraEventListener : MonoBehaviour
+{
+}

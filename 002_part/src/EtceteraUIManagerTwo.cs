@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Declares no members; everything comes from Prime31.MonoBehaviourGUI.
+/// </summary>
+public class EtceteraUIManagerTwo : Prime31.MonoBehaviourGUI
+{
+}

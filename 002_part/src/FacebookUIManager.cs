@@ -1,0 +1,7 @@
+using UnityEngine;
+using Prime31;
+	
+/// <summary>
+/// Empty class on the Prime31 MonoBehaviourGUI base.
+/// </summary>
+public class FacebookUIManager : MonoBehaviourGUI {}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Empty component; adds nothing beyond MonoBehaviour.
+/// </summary>
+public class GameCenterEventListener : MonoBehaviour
+{
+}

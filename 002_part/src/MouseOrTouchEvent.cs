@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain data holder; as a class it is shared by reference.
+/// </summary>
+public class MouseOrTouchEvent
+{
+	public MouseOrTouchType type;
+	public Vector3 pos;
+	public int mouseOrTouchIndex;
+}
