@@ -1,6 +1,31 @@
 using UnityEngine;
 
 /// <summary>
+/// Tags an Enabler can switch on; a name is the tag string itself. Unknown means no tag.
+/// </summary>
+public enum Tags
+{
+	Unknown,
+	Obstacle,
+	ViewArea,
+	FarArea,
+	CloseArea,
+	MainCharacter,
+	Platform,
+	Enemy,
+	Bomb,
+	Block
+}
+
+/// <summary>
+/// Something an Enabler switches on and off.
+/// </summary>
+public interface IEnableObject
+{
+	void SetEnable( bool isEnable );
+}
+
+/// <summary>
 /// Trigger zone that switches targets on when a collider with EnableTag enters and off when one
 /// with DisableTag leaves.
 /// </summary>

@@ -31,7 +31,7 @@ public class Hole : MonoBehaviour {
 
 	private void OnTriggerEnter (Collider c) {
 		// Only during play, so a fall after the level ends does nothing.
-		if (c.CompareTag (GameSceneManager.Instance.MainCharacterTag) && CoreManager.Instance.CurrentState == GameState.Playing) {
+		if (c.CompareTag (GameSceneManager.Instance.MainCharacterTag) && CoreManager.Instance.CurrentState == GameState.StartGame) {
 
 			MainCharacter.Instance.OnHoleEnter (Safe);
 

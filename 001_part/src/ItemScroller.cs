@@ -161,7 +161,7 @@ public class ItemScroller : UI_BaseClass {
 	{
 		switch(mouseOrTouchEvent.type)
 		{
-		case MouseOrTouchEvent.MouseOrTouchType.BEGAN :
+		case MouseOrTouchType.TouchOrMouseDown :
 			_touched = true;
 			
 			// A tap selects an item only if the strip was at rest when the touch began.
@@ -172,7 +172,7 @@ public class ItemScroller : UI_BaseClass {
 			_lastTouchPosition2 = _lastTouchPosition = _firstTouchPosition = mouseOrTouchEvent.pos;
 			break;
 			
-		case MouseOrTouchEvent.MouseOrTouchType.MOVED :
+		case MouseOrTouchType.TouchingOrHold :
 			if(_touched) {
 				
 				// Only the part of the drag along the item line moves the strip, so a drag at an
@@ -246,8 +246,8 @@ public class ItemScroller : UI_BaseClass {
 				}
 			}
 			break;
-		case MouseOrTouchEvent.MouseOrTouchType.ENDED :
-		case MouseOrTouchEvent.MouseOrTouchType.CANCELED :
+		case MouseOrTouchType.DetouchOrMouseUp :
+		case MouseOrTouchType.CANCEL :
 			
 			// The release speed comes from the movement since the event before last, which evens
 			// out a final frame with little or no motion.

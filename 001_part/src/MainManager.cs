@@ -4,6 +4,23 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
+/// Background scenes; the value is also the ambience (SEN) id played for that background.
+/// </summary>
+public enum BackScnenNames {
+    Jungle = 0,
+    Ice = 1,
+    Cave = 2
+}
+
+/// <summary>
+/// Kind of each level in MainManager.LevelTypesArr.
+/// </summary>
+public enum LevelType {
+    Normal,
+    Bonus
+}
+
+/// <summary>
 /// Singleton-style manager: Awake publishes this component as Instance, so other managers read it
 /// only after Awake has run; a later instance replaces the earlier one.
 /// </summary>
@@ -224,7 +241,7 @@ public class MainManager : MonoBehaviour {
         if (ShareScene.Instance)
             ShareScene.Instance.MyElementsPool.FreeAll();
 
-        CoreManager.Instance.SetState(GameState.Start);
+        CoreManager.Instance.SetState(GameState.StartGame);
         InputManager.Instance.enabled = false;
 
         yield return Application.LoadLevelAsync(sceneName);

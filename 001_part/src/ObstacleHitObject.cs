@@ -4,7 +4,23 @@ public enum ObstackleType{
 	Normal,
 	NoDoubleJump,
 	BottomSpike,   //休息區 - same hit event... name just for level design...
-	Static
+	Static,
+	CannonBall,
+	BurningStoene,
+	DragonFireBall,
+	FireWood
+}
+
+/// <summary>
+/// What the hero and bullets can hit, found on a collider by GetComponent. OnMainCharacterHit
+/// returns true when the contact hurts the hero; OnBulletHit returns true when the bullet did not
+/// kill the object (the bullet then plays the hit particle).
+/// </summary>
+public interface IHitObject {
+	Transform PublicTransform {get;}
+	bool IsActive {get;}
+	bool OnMainCharacterHit(Vector3 otherPos, Bounds otherBounds, float minHorizontalOverlapToHit);
+	bool OnBulletHit(Vector3 otherPos);
 }
 
 /// <summary>

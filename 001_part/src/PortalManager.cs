@@ -1,6 +1,17 @@
 using UnityEngine;
 
 /// <summary>
+/// Distribution portals the game is built for.
+/// </summary>
+public enum PortalNames {
+    ixviRen,
+    ElsaVik,
+    CafeBazzar,
+    FGL,
+    iWin
+}
+
+/// <summary>
 /// Keeps the distribution portal and the full-version flag in static fields, so they can be read
 /// before this component's Awake runs.
 /// </summary>

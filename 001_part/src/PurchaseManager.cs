@@ -1,6 +1,14 @@
 using UnityEngine;
 
 /// <summary>
+/// Store products; each name is the product id.
+/// </summary>
+public enum PurchaseItems {
+    ava_unlockalllevels_iap,
+    ava_unlockgun_iap
+}
+
+/// <summary>
 /// Purchase flags are kept in PlayerPrefs as ints, where any non-zero value reads as true.
 /// </summary>
 public class PurchaseManager : MonoBehaviour {

@@ -40,7 +40,7 @@ public class PuzzlePiece : MonoBehaviour
 	{
 		// Only a piece that was picked up (inactive) is restored; pieces still active keep their
 		// state.
-		if( state == GameState.GameReady && !_gameObject.active )
+		if( state == GameState.LevelStarted && !_gameObject.active )
 		{
 			resetMe();
 		}

@@ -2,6 +2,34 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
+/// Achievement ids; each name is also the PlayerPrefs key prefix of its progress.
+/// </summary>
+public enum AchievementsList {
+    ava_xobstaclekill,
+    ava_cannonballkill,
+    ava_burningstonekillbat,
+    ava_firewoodkill,
+    ava_dragonsuicide,
+    ava_jumpondragon,
+    ava_godkillxenemies,
+    ava_jumpkillxenemies,
+    ava_jumpkillyenemies,
+    ava_gunkillxtimes,
+    ava_reachflagxtimes,
+    ava_starfirsttime,
+    ava_gethearwhilefull,
+    ava_heartwhilehurt,
+    ava_unlockgun,
+    ava_facebookshare,
+    ava_twittershare,
+    ava_skipstory,
+    ava_movie1,
+    ava_fblike,
+    ava_credits,
+    ava_taplockedlevelxtimes
+}
+
+/// <summary>
 /// Achievement progress is tracked locally in PlayerPrefs as a percentage under the enum name plus
 /// "AchValue".
 /// </summary>

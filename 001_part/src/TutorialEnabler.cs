@@ -46,7 +46,7 @@ public class TutorialEnabler : MonoBehaviour
     {
         switch(state)
         {
-        case GameState.STATE_GAME_GOING_START:
+        case GameState.LevelStarted:
             TutorailTextMeshEffect.StopSizeChange(0f);
             TutorailTextMeshEffect.StopMove(_enablerPos);
             for (int i = 0; i < RelatedEffectsArr.Length; ++i)

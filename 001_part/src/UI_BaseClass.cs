@@ -47,8 +47,8 @@ public abstract class UI_BaseClass : MonoBehaviour
         yield return null;
         if (_cancel)
         {
-            if (_cancelEvent.type == MouseOrTouchType.DOWN ||
-                _cancelEvent.type == MouseOrTouchType.HOLD)
+            if (_cancelEvent.type == MouseOrTouchType.TouchOrMouseDown ||
+                _cancelEvent.type == MouseOrTouchType.TouchingOrHold)
             {
                 _cancelEvent.type = MouseOrTouchType.CANCEL;
                 OnMouseOrTouchSimpleEvent(_cancelEvent);

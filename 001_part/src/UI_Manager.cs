@@ -1,6 +1,24 @@
 using UnityEngine;
 using System.Collections;
 
+/// <summary>
+/// Whether the in-game control keys drive the hero (playing) or are ignored (none).
+/// </summary>
+public enum KeyStates {
+	none,
+	playing
+}
+
+/// <summary>
+/// SFX ids of the menu sounds, indexes into SoundManager.SFXDataArr; they stay clear of the literal
+/// ids other scripts pass.
+/// </summary>
+public static class SoundList {
+	public const int appearGUIelement = 0;
+	public const int disappearGUIelement = 1;
+	public const int trowItem = 2;
+}
+
 public class UI_Manager : MonoBehaviour {
 
 	private static UI_Manager _reference = null;
@@ -52,7 +70,7 @@ public class UI_Manager : MonoBehaviour {
 
 	
 	void onGameState(GameState state) {
-		if (state == GameState.gameOver) cancelKeys();
+		if (state == GameState.CloseGame) cancelKeys();
 	}
 	
 
@@ -229,7 +247,7 @@ public class UI_Manager : MonoBehaviour {
 		
 		LevelGUI.Instance.SetPlayButtonsState(false, false);
 		if (GameSceneManager.Instance.PlayerStart) {
-			CoreManager.Instance.SetState(GameState.pause);
+			CoreManager.Instance.SetState(GameState.PauseGame);
 		}
 		
 		FadeManager.Instance.Fade(FadeGroups.pauseMenuIn);
@@ -317,7 +335,7 @@ public class UI_Manager : MonoBehaviour {
 		
 		// The game state is set back to game first. Then one frame and one physics step pass
 		// before ResetGame runs.
-		CoreManager.Instance.SetState(GameState.game);
+		CoreManager.Instance.SetState(GameState.StartGame);
 		
 		yield return null;
 		yield return new WaitForFixedUpdate();
@@ -332,7 +350,7 @@ public class UI_Manager : MonoBehaviour {
 		LevelGUI.Instance.SetPlayButtonsState(false, true);
 		Instance.SetKeyState(KeyStates.playing);
 		if (GameSceneManager.Instance.PlayerStart) {
-			CoreManager.Instance.SetState(GameState.game);
+			CoreManager.Instance.SetState(GameState.StartGame);
 		}
 	}
 	
@@ -450,7 +468,7 @@ public class UI_Manager : MonoBehaviour {
 		}
 		// Any focus or pause change during active play opens the pause menu, whatever the state
 		// value is.
-		if ((CoreManager.Instance.CurrentState == GameState.game) && (_keyState == KeyStates.playing)) {
+		if ((CoreManager.Instance.CurrentState == GameState.StartGame) && (_keyState == KeyStates.playing)) {
 			
 			pauseGame();
 			
@@ -470,7 +488,7 @@ public class UI_Manager : MonoBehaviour {
 		case 1://Left
 			// Hover counts as still pressing, so a finger sliding onto the button starts moving.
 			// Up or drag-out stops it.
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down || mouseOrTouchEvent.type == MouseOrTouchType.hover) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown || mouseOrTouchEvent.type == MouseOrTouchType.TouchingOrHold) {
 
 				if (!GameSceneManager.Instance.PlayerStart) {
 					GameSceneManager.Instance.PlayerStart = true;
@@ -478,7 +496,7 @@ public class UI_Manager : MonoBehaviour {
 
 				MainCharacter.Instance.Left = true;
 
-			} else if (mouseOrTouchEvent.type == MouseOrTouchType.up || mouseOrTouchEvent.type == MouseOrTouchType.dragOut) {
+			} else if (mouseOrTouchEvent.type == MouseOrTouchType.DetouchOrMouseUp || mouseOrTouchEvent.type == MouseOrTouchType.CANCEL) {
 				
 				MainCharacter.Instance.Left = false;
 				
@@ -486,7 +504,7 @@ public class UI_Manager : MonoBehaviour {
 			break;
 		
 		case 2://Right
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down || mouseOrTouchEvent.type == MouseOrTouchType.hover) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown || mouseOrTouchEvent.type == MouseOrTouchType.TouchingOrHold) {
 
 				if (!GameSceneManager.Instance.PlayerStart) {
 					GameSceneManager.Instance.PlayerStart = GameSceneManager.Instance.NonStopAchievement = true;
@@ -494,7 +512,7 @@ public class UI_Manager : MonoBehaviour {
 
 				MainCharacter.Instance.Right = true;
 
-			} else if (mouseOrTouchEvent.type == MouseOrTouchType.up || mouseOrTouchEvent.type == MouseOrTouchType.dragOut) {
+			} else if (mouseOrTouchEvent.type == MouseOrTouchType.DetouchOrMouseUp || mouseOrTouchEvent.type == MouseOrTouchType.CANCEL) {
 				
 				GameSceneManager.Instance.NonStopAchievement =
 					MainCharacter.Instance.Right = false;
@@ -505,7 +523,7 @@ public class UI_Manager : MonoBehaviour {
 		case 3://Jump
 			// Down gives the one-frame Jump. Continued hover turns it into JumpHold, the same as
 			// held keys in Update.
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				
 				if (!GameSceneManager.Instance.PlayerStart) {
 					GameSceneManager.Instance.PlayerStart = true;
@@ -513,12 +531,12 @@ public class UI_Manager : MonoBehaviour {
 				
 				MainCharacter.Instance.Jump = true;
 				
-			} else if (mouseOrTouchEvent.type == MouseOrTouchType.hover) {
+			} else if (mouseOrTouchEvent.type == MouseOrTouchType.TouchingOrHold) {
 				
 				MainCharacter.Instance.JumpHold = true;
 				MainCharacter.Instance.Jump = false;
 
-			} else if (mouseOrTouchEvent.type == MouseOrTouchType.up || mouseOrTouchEvent.type == MouseOrTouchType.dragOut) {
+			} else if (mouseOrTouchEvent.type == MouseOrTouchType.DetouchOrMouseUp || mouseOrTouchEvent.type == MouseOrTouchType.CANCEL) {
 				
 				MainCharacter.Instance.Jump = MainCharacter.Instance.JumpHold = false;
 				
@@ -526,7 +544,7 @@ public class UI_Manager : MonoBehaviour {
 			break;
 			
 		case 4://Shoot
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				
 				if (!GameSceneManager.Instance.PlayerStart) {
 					GameSceneManager.Instance.PlayerStart = true;
@@ -534,8 +552,8 @@ public class UI_Manager : MonoBehaviour {
 				
 				MainCharacter.Instance.Shoot = true;
 				
-			} else if (mouseOrTouchEvent.type == MouseOrTouchType.hover || mouseOrTouchEvent.type == MouseOrTouchType.up
-					|| mouseOrTouchEvent.type == MouseOrTouchType.dragOut) {
+			} else if (mouseOrTouchEvent.type == MouseOrTouchType.TouchingOrHold || mouseOrTouchEvent.type == MouseOrTouchType.DetouchOrMouseUp
+					|| mouseOrTouchEvent.type == MouseOrTouchType.CANCEL) {
 				
 				MainCharacter.Instance.Shoot = false;
 					
@@ -543,7 +561,7 @@ public class UI_Manager : MonoBehaviour {
 			break;
 
 		case 5://Reset
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				
 				GameSceneManager.Instance.ResetGame();
 				
@@ -552,7 +570,7 @@ public class UI_Manager : MonoBehaviour {
 
 		case 6://In Game Menu
 			
-			if (mouseOrTouchEvent.type != MouseOrTouchType.down) break;
+			if (mouseOrTouchEvent.type != MouseOrTouchType.TouchOrMouseDown) break;
 			switch (UI_Object.SecondId) {
 			case 1:
 				onChangeVolumeSFX_SEN(UI_Object);
@@ -649,14 +667,14 @@ public class UI_Manager : MonoBehaviour {
 			break;
 			
 		case 7://Pause Button
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				pauseGame();
 			}
 			break;
 
 		case 10://Main Menu
 			
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				if (UI_Object.SecondId == 0) {//Play Button
 
 					// The language analytics event is sent only when the language has changed
@@ -697,7 +715,7 @@ public class UI_Manager : MonoBehaviour {
 			
 			
 		case 11://Go Back Button From ChapterMenu To Main Menu
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 			
 				SoundManager.Instance.PlaySFX(SoundList.disappearGUIelement, 1);
 				FadeManager.Instance.Fade(FadeGroups.chapterMenuOut, FadeGroups.mainMenuIn);
@@ -706,7 +724,7 @@ public class UI_Manager : MonoBehaviour {
 			break;
 		
 		case 12://Item Scroller In ChapterMenu
-			if (mouseOrTouchEvent.type == MouseOrTouchType.up) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.DetouchOrMouseUp) {
 				int CurrentItem =  UI_Object.GetComponent<ItemScroller>().CurrentItem;
 				
 				// Chapter 0 is always open. A later chapter opens when its first level is
@@ -741,7 +759,7 @@ public class UI_Manager : MonoBehaviour {
 			break;
 
 		case 13://Settings Button
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				if (_isOptionsMenuOpen) {
 					SoundManager.Instance.PlaySFX(SoundList.disappearGUIelement, 1);
 					_isOptionsMenuOpen = false;
@@ -759,7 +777,7 @@ public class UI_Manager : MonoBehaviour {
 		case 14://Options
 			// Options items react only while the options popup is open, so a release on a hidden
 			// item does nothing.
-			if (mouseOrTouchEvent.type == MouseOrTouchType.up && _isOptionsMenuOpen) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.DetouchOrMouseUp && _isOptionsMenuOpen) {
 				switch (UI_Object.SecondId) {
 				case 0://Customize Controls
 					SoundManager.Instance.PlaySFX(SoundList.appearGUIelement, 1);
@@ -797,7 +815,7 @@ public class UI_Manager : MonoBehaviour {
 			break;
 			
 		case 15://Social Button
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				if (_isSocialMenuOpen) {
 					SoundManager.Instance.PlaySFX(SoundList.disappearGUIelement, 1);
 					_isSocialMenuOpen = false;
@@ -813,7 +831,7 @@ public class UI_Manager : MonoBehaviour {
 			break;
 			
 		case 16://Social
-			if (mouseOrTouchEvent.type == MouseOrTouchType.up && _isSocialMenuOpen) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.DetouchOrMouseUp && _isSocialMenuOpen) {
 				SoundManager.Instance.PlaySFX(SoundList.appearGUIelement, 1);
 				switch (UI_Object.SecondId) {
 				case 0:
@@ -837,14 +855,14 @@ public class UI_Manager : MonoBehaviour {
 			}
 			break;
 		case 17:
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				SoundManager.Instance.PlaySFX(SoundList.disappearGUIelement, 1);
 				MainMenu.Instance.SendControlValuesToMainManager();
 				FadeManager.Instance.Fade(FadeGroups.controlEditorOut, FadeGroups.mainMenuIn);
 			}
 			break;
 		case 18:
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				SoundManager.Instance.PlaySFX(SoundList.appearGUIelement, 1);
 				MainMenu.Instance.PutControlsDefaultsValuse();
 			}
@@ -852,7 +870,7 @@ public class UI_Manager : MonoBehaviour {
 		
 		case 19:
 			
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				
 				// Only one control can be moved at a time. Touches on other controls are ignored
 				// until the current one is released.
@@ -872,7 +890,7 @@ public class UI_Manager : MonoBehaviour {
 					_movingControlButtonTr.position = _tVector3;
 				}
 				
-			} else if (mouseOrTouchEvent.type == MouseOrTouchType.drag) {
+			} else if (mouseOrTouchEvent.type == MouseOrTouchType.TouchingOrHold) {
 				
 				// While dragging, only x follows the touch. y stays where the press put it.
 				if (_movingControlButton == UI_Object) {
@@ -902,7 +920,7 @@ public class UI_Manager : MonoBehaviour {
 			}
 			break;
 		case 20://Go to Level Button
-			if (mouseOrTouchEvent.type == MouseOrTouchType.up) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.DetouchOrMouseUp) {
 				
 				ItemScroller CS = UI_Object.GetComponent<ItemScroller>();
 				LevelIcon curLevelIcon = CS.ItemsArr[CS.CurrentItem].GetComponent<LevelIcon>();
@@ -966,7 +984,7 @@ public class UI_Manager : MonoBehaviour {
 			break;
 
 		case 21://Go back from chapter
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				SoundManager.Instance.PlaySFX(SoundList.disappearGUIelement, 1);
 				switch (UI_Object.SecondId) {
 				case 1:
@@ -987,7 +1005,7 @@ public class UI_Manager : MonoBehaviour {
 			
 		case 22:
 			
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 			
 				// The first slider pressed is captured. Drag events from other sliders are ignored
 				// until release.
@@ -998,7 +1016,7 @@ public class UI_Manager : MonoBehaviour {
 				}
 				
 				
-			} else if (mouseOrTouchEvent.type == MouseOrTouchType.drag) {
+			} else if (mouseOrTouchEvent.type == MouseOrTouchType.TouchingOrHold) {
 				
 				if (_movingSlider == UI_Object) {
 
@@ -1018,7 +1036,7 @@ public class UI_Manager : MonoBehaviour {
 			break;
 		
 		case 23:
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				SoundManager.Instance.PlaySFX(SoundList.appearGUIelement, 1);
 				Debug.Log("appstore");
 
@@ -1026,7 +1044,7 @@ public class UI_Manager : MonoBehaviour {
 			break;
 		
 		case 24://Unlock Gun Button In Main Menu
-			if (mouseOrTouchEvent.type == MouseOrTouchType.up) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.DetouchOrMouseUp) {
 				SoundManager.Instance.PlaySFX(SoundList.appearGUIelement, 1);
 				StartCoroutine(openGunMenu());
 				EasyAnalytics.Instance.sendEventWith("main_screen", "tap_button", "tap_unlock_gun");
@@ -1036,7 +1054,7 @@ public class UI_Manager : MonoBehaviour {
 		
 		case 25://Unlock Gun Menu
 			
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				if (UI_Object.SecondId == 0) {//Yes button In Unlock Gun Menu
 					SoundManager.Instance.PlaySFX(SoundList.appearGUIelement, 1);
 					PurchaseManager.Instance.PurchaseItem(PurchaseItems.ava_unlockgun_iap);
@@ -1070,14 +1088,14 @@ public class UI_Manager : MonoBehaviour {
 			break;
 		
 		case 26://Skip Button In StoryScene
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				UI_Object.GetComponent<StorySceneBase>().SkipStory();
 			}
 			
 			break;
 		
 		case 27://Rate Menu
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				if (UI_Object.SecondId == 0) {//Rate Button
 					SoundManager.Instance.PlaySFX(SoundList.appearGUIelement, 1);
 					MainManager.Instance.IsRated = true;
@@ -1105,7 +1123,7 @@ public class UI_Manager : MonoBehaviour {
 			break;
 		
 		case 28://Purchase Menu
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				if (UI_Object.SecondId == 0) {//Buy Full Version Button
 					SoundManager.Instance.PlaySFX(SoundList.appearGUIelement, 1);
 					string fullVersionAdr = PortalManager.Instance.GetFullVersionAddress();
@@ -1130,7 +1148,7 @@ public class UI_Manager : MonoBehaviour {
 			break;
 
 		case 29://Item Unlocked
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				SoundManager.Instance.PlaySFX(SoundList.appearGUIelement, 1);
 				switch (MainMenu.Instance.ChaptersItemScroller.CurrentItem) {
 						case 0:
@@ -1147,7 +1165,7 @@ public class UI_Manager : MonoBehaviour {
 		break;
 		
 		case 30://Unlock All Levels button
-			if (mouseOrTouchEvent.type == MouseOrTouchType.up) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.DetouchOrMouseUp) {
 				SoundManager.Instance.PlaySFX(SoundList.appearGUIelement, 1);
 				PurchaseManager.Instance.PurchaseItem(PurchaseItems.ava_unlockalllevels_iap);
 				EasyAnalytics.Instance.sendEventWith("chapters_screen", "tap_button", "tap_unlock_all");
@@ -1155,7 +1173,7 @@ public class UI_Manager : MonoBehaviour {
 			}
 		break;
 		case 31:
-			if (mouseOrTouchEvent.type == MouseOrTouchType.down) {
+			if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown) {
 				SoundManager.Instance.PlaySFX(SoundList.disappearGUIelement, 1);
 				StartCoroutine(closeCredits());
 			}

@@ -23,7 +23,7 @@ public class UI_Slider : UI_BaseClass
 
     protected override void OnMouseOrTouchSimpleEvent(MouseOrTouchEvent mouseOrTouchEvent)
     {
-        if (mouseOrTouchEvent.type == MouseOrTouchType.DOWN)
+        if (mouseOrTouchEvent.type == MouseOrTouchType.TouchOrMouseDown)
         {
             _isTouched = true;
             _tVector3 = mouseOrTouchEvent.pos - _transform.position;
@@ -32,7 +32,7 @@ public class UI_Slider : UI_BaseClass
             // 0.5, so dragging to 4 puts the handle at 3.5.
             _boxCollider.center = _tVector3;
         }
-        else if (mouseOrTouchEvent.type == MouseOrTouchType.HOLD)
+        else if (mouseOrTouchEvent.type == MouseOrTouchType.TouchingOrHold)
         {
             if (_isTouched)
             {

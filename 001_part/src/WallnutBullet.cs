@@ -51,7 +51,7 @@ public class WallnutBullet : Fish
     public override void onGameState(GameState state)
     {
         base.onGameState(state);
-        if (state == GameState.STATE_GAME_GOING_START && !Free)
+        if (state == GameState.LevelStarted && !Free)
         {
             resetMe();
         }

@@ -173,7 +173,7 @@ public class WitchBoss : PauseableObject
 	public override void onGameState (GameState state)
 	{
 		base.onGameState (state);
-		if(state == GameState.RESET)
+		if(state == GameState.LevelStarted)
 		{
 			resetMe();
 		}

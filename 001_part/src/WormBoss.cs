@@ -2,6 +2,16 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
+/// One worm move: the animation clip every part plays and the position its parent starts from.
+/// A struct, so the slots of WormBoss's move array exist without being created.
+/// </summary>
+[System.Serializable]
+public struct WormBossMoveData {
+	public string MoveAnimName;
+	public Vector3 StartPos;
+}
+
+/// <summary>
 /// Boss driven by a chain of WaitManager callbacks: each startAction schedules the next one with
 /// the id it picks, so exactly one chain should be alive at a time.
 /// </summary>
@@ -73,7 +83,7 @@ public class WormBoss : PauseableObject {
 	{
 		base.onGameState (state);  //pause worm attack
 
-		if(state == GameState.Ready){
+		if(state == GameState.LevelStarted){
 			resetMe();
 		}
 	}

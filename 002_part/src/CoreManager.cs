@@ -6,7 +6,8 @@ public enum GameState
 	PauseGame = 1,
 	ResumeGame = 2,
 	CloseGame = 3,
-	ResetGame = 4
+	ResetGame = 4,
+	LevelStarted = 5
 };
  
 /// <summary>
@@ -120,6 +121,13 @@ public class CoreManager : MonoBehaviour
 				if(this.OnGameStateEvent != null)
 				{
 					this.OnGameStateEvent(GameState.ResetGame);	
+				}
+			break;
+			
+			case GameState.LevelStarted:
+				if(this.OnGameStateEvent != null)
+				{
+					this.OnGameStateEvent(GameState.LevelStarted);
 				}
 			break;
 			

@@ -1,5 +1,13 @@
 using UnityEngine;
 
+public enum MouseOrTouchType
+{
+	TouchOrMouseDown,
+	TouchingOrHold,
+	DetouchOrMouseUp,
+	CANCEL
+}
+
 /// <summary>
 /// Plain data holder; as a class it is shared by reference.
 /// </summary>

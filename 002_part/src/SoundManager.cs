@@ -26,6 +26,13 @@ public class SoundManager : PauseableObject {
     /// World-x distance that maps to full left or right pan; it must not be zero.
     /// </summary>
     public float SideDistance;
+    /// <summary>
+    /// SFX ids of the pickup and platform sounds, set in the scene.
+    /// </summary>
+    public int DiamondPickedIndex;
+    public int BonusPickedIndex;
+    public int HearthPickedIndex;
+    public int PlatformCrackIndex;
     
     public float SFX_SENVolume {
         get {
@@ -207,6 +214,13 @@ public class SoundManager : PauseableObject {
             _sfxsArr [index].Play ();
         }
         return index;
+    }
+    
+    /// <summary>
+    /// Plays a one-shot sfx at full volume.
+    /// </summary>
+    public int PlaySFX (int id) {
+        return PlaySFX (id, 1);
     }
     
     /// <summary>

@@ -1,6 +1,16 @@
 using UnityEngine;
 
 /// <summary>
+/// One pending wait; a finishTime of -1 marks the slot free.
+/// </summary>
+public struct TimeLimit {
+    public float finishTime;
+    public WaitManager.waitDelegate finished;
+    public int count;
+    public object[] arg;
+}
+
+/// <summary>
 /// Runs delayed callbacks on its own clock, which only advances while the component is enabled, so
 /// waits freeze during a pause.
 /// </summary>

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Fade groups FadeManager raises; FadeBase components answer the groups they hold data for.
+/// </summary>
+public enum FadeGroups {
+	logoSplashIn,
+	logoSplashOut,
+	logoIn,
+	logoOut,
+	changeSceneIn,
+	changeSceneOut,
+	mainMenuIn,
+	mainMenuOut,
+	chapterMenuIn,
+	chapterMenuOut,
+	chapter1In,
+	chapter1Out,
+	chapter2In,
+	chapter2Out,
+	chapter3In,
+	chapter3Out,
+	howUnlockLevelIn,
+	howUnlockLevelOut,
+	controlEditorIn,
+	controlEditorOut,
+	optionsMenuIn,
+	optionsMenuOut,
+	socialMenuIn,
+	socialMenuOut,
+	CreditsIn,
+	CreditsOut,
+	rateMenuIn,
+	rateMenuOut,
+	purchaseMenuIn,
+	purchaseMenuOut,
+	gunMenuIn,
+	gunMenuOut,
+	itemUnlockedIn,
+	itemUnlockedOut,
+	pauseMenuIn,
+	pauseMenuOut,
+	gameOverMenuOut,
+	winMenuOut
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// How GameSceneManager.PlayHitParticle plays the hit particle.
+/// </summary>
+public enum PlayType {
+	NORMAL
+}
