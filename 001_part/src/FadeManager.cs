@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Fade groups FadeManager raises; FadeBase components answer the groups they hold data for.
@@ -42,4 +43,21 @@ public enum FadeGroups {
 	pauseMenuOut,
 	gameOverMenuOut,
 	winMenuOut
+}
+
+public class FadeManager : MonoBehaviour
+{
+	public delegate void FadeEventHandler(FadeGroups fadeGroup, ref float fadeGroupDuration);
+	public event FadeEventHandler OnFadeEvent;
+
+	private static FadeManager _reference = null;
+	public static FadeManager Instance { get { return _reference; } }
+
+	void Awake()
+	{
+		_reference = this;
+	}
+
+	public float Fade(params FadeGroups[] fadeGroups) { return 0f; }
+	public IEnumerator IFade(params FadeGroups[] fadeGroups) { yield break; }
 }

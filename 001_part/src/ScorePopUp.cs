@@ -7,3 +7,8 @@ public enum ScorePopUpColor {
 	White,
 	Green
 }
+
+public class ScorePopUp : Fish
+{
+	public override Collider Ready(params object[] arg) { return null; }
+}

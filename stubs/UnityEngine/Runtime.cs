@@ -234,6 +234,10 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 	public class Mesh : Object {}
+	public class TextAsset : Object
+	{
+		public string text = "";
+	}
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DragonFireBall : Fish
+{
+	public override Collider Ready(params object[] arg) { return null; }
+}
