@@ -10,5 +10,7 @@ public class BackgroundScene : MonoBehaviour
 	void Awake()
 	{
 		_reference = this;
+		// MainManager destroys this object when it loads another background.
+		MainManager.Instance.BackgroundObject = gameObject;
 	}
 }

@@ -42,7 +42,9 @@ public enum FadeGroups {
 	pauseMenuIn,
 	pauseMenuOut,
 	gameOverMenuOut,
-	winMenuOut
+	winMenuOut,
+	gameOverMenuIn,
+	winMenuIn
 }
 
 public class FadeManager : MonoBehaviour
@@ -58,6 +60,26 @@ public class FadeManager : MonoBehaviour
 		_reference = this;
 	}
 
-	public float Fade(params FadeGroups[] fadeGroups) { return 0f; }
-	public IEnumerator IFade(params FadeGroups[] fadeGroups) { yield break; }
+	/// <summary>
+	/// Raises OnFadeEvent for each group in turn; the listeners raise the duration to their longest
+	/// Duration + Delay, which is returned (0 when no component holds the groups).
+	/// </summary>
+	public float Fade(params FadeGroups[] fadeGroups)
+	{
+		float duration = 0f;
+		if (OnFadeEvent != null)
+			for (int i = 0; i < fadeGroups.Length; i++)
+				OnFadeEvent(fadeGroups[i], ref duration);
+		return duration;
+	}
+
+	/// <summary>
+	/// Starts the groups' fades and waits until the longest of them is over.
+	/// </summary>
+	public IEnumerator IFade(params FadeGroups[] fadeGroups)
+	{
+		float duration = Fade(fadeGroups);
+		if (duration > 0f)
+			yield return new WaitForSeconds(duration);
+	}
 }

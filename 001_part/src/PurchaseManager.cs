@@ -38,10 +38,14 @@ public class PurchaseManager : MonoBehaviour {
 	
     void Start()
     {
+        StoreService.PurchaseCancelled += purchaseCancelled;
+        StoreService.PurchaseFailed += purchaseFailed;
     }
 
     void OnDestroy()
     {
+        StoreService.PurchaseCancelled -= purchaseCancelled;
+        StoreService.PurchaseFailed -= purchaseFailed;
     }
 
     /// <summary>
@@ -66,6 +70,8 @@ public class PurchaseManager : MonoBehaviour {
 
     public void PurchaseItem(PurchaseItems item)
     {
+        _curItem = item;
+        StoreService.Purchase(item.ToString());
     }
 
     /// <summary>

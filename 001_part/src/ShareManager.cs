@@ -31,10 +31,26 @@ public class ShareManager : MonoBehaviour
 
     void Start()
     {
+        FacebookService.DialogCompletedWithUrl += dialogCompletedWithUrlEvent;
+        TwitterService.LoginSucceeded += twitterLoginSucceeded;
+        TwitterService.RequestFailed += twitterRequestDidFailEvent;
+        TwitterService.RequestFinished += twitterRequestDidFinishEvent;
     }
 
     void OnDestroy()
     {
+        FacebookService.DialogCompletedWithUrl -= dialogCompletedWithUrlEvent;
+        TwitterService.LoginSucceeded -= twitterLoginSucceeded;
+        TwitterService.RequestFailed -= twitterRequestDidFailEvent;
+        TwitterService.RequestFinished -= twitterRequestDidFinishEvent;
+    }
+
+    /// <summary>
+    /// Text Shared For A Won Level
+    /// </summary>
+    string shareText(float time, float score)
+    {
+        return "I finished a level in " + time.ToString("0.00") + " seconds with " + score + " points!";
     }
 
     #region Facebook Related Functions
@@ -44,6 +60,7 @@ public class ShareManager : MonoBehaviour
     public void ShareOnFacebook(float time, float score)
     {
         EasyAnalytics.Instance.sendEventWith("social", "Share", "FB_initiated");
+        FacebookService.ShowPostDialog(shareText(time, score));
     }
     /// <summary>
     /// Called After Facebook Dialog Post
@@ -62,24 +79,32 @@ public class ShareManager : MonoBehaviour
     public void ShareOnTwitter(float time, float score)
     {
         EasyAnalytics.Instance.sendEventWith("social", "Share", "TW_initiated");
+        twitterStringToShare = shareText(time, score);
+        if (TwitterService.IsLoggedIn())
+            shareStringOnTwitter();
+        else
+            TwitterService.Login(ConsumerKey, ConsumerSecret);
     }
     /// <summary>
     /// Called After Login Results
     /// </summary>
     void shareStringOnTwitter()
     {
+        TwitterService.PostStatus(twitterStringToShare);
     }
     /// <summary>
     /// Called After Login Success
     /// </summary>
     void twitterLoginSucceeded(string username)
     {
+        shareStringOnTwitter();
     }
     /// <summary>
     /// Called After Login Failure
     /// </summary>
     void twitterRequestDidFailEvent(string error)
     {
+        Debug.Log("requestDidFailEvent: " + error);
     }
     /// <summary>
     /// Called After Request Did Finish

@@ -58,6 +58,7 @@ public class SocialManager : MonoBehaviour {
 	
     void Start()
     {
+        AuthenticateLocalUser();
     }
 
     void OnDestroy()
@@ -74,6 +75,7 @@ public class SocialManager : MonoBehaviour {
             string[] ach = System.Enum.GetNames(typeof(AchievementsList));
             for (int i = 0; i < ach.Length; i++)
             {
+                SignInService.ReportAchievement(ach[i], PlayerPrefs.GetFloat(ach[i] + _achPostfixStr, 0));
             }
         }
     }
@@ -83,13 +85,14 @@ public class SocialManager : MonoBehaviour {
     /// </summary>
     public void AuthenticateLocalUser()
     {
+        SignInService.AuthenticateLocalUser();
     }
     /// <summary>
     /// Is Local User Authenticated
     /// </summary>
     public bool IsUserAuthenticated()
     {
-        return false;
+        return SignInService.IsAuthenticated;
     }
     /// <summary>
     /// Show Network Achievements
@@ -98,6 +101,7 @@ public class SocialManager : MonoBehaviour {
     {
         if (IsUserAuthenticated())
         {
+            SignInService.ShowAchievements();
         }
     }
     /// <summary>
@@ -107,6 +111,7 @@ public class SocialManager : MonoBehaviour {
     {
         if (IsUserAuthenticated())
         {
+            SignInService.ShowLeaderboards();
         }
     }
     /// <summary>
@@ -116,6 +121,7 @@ public class SocialManager : MonoBehaviour {
     {
         if (IsUserAuthenticated())
         {
+            SignInService.ReportScore(GameCenterLeaderboardsIdsArr[leaderboardId], score);
         }
     }
     /// <summary>

@@ -1,5 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// The boss level's scene object: holds the level's WitchBoss;
+/// the witch's hat finds her and her magic through Instance.
+/// </summary>
 public class WitchScene : MonoBehaviour
 {
 	public WitchBoss MyWitchBoss;

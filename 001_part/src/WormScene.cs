@@ -1,5 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// The boss level's scene object: holds the level's WormBoss;
+/// the worm's parts find it and its moves through Instance.
+/// </summary>
 public class WormScene : MonoBehaviour
 {
 	public WormBoss MyWormBoss;

@@ -34,7 +34,9 @@ public static class Managers
 		share.ConsumerKey = "consumer-key";
 		share.ConsumerSecret = "consumer-secret";
 		Make.Add<FadeManager>(Root);
-		Make.Add<LocalizeManager>(Root);
+		// Languages.txt ships beside the program: "[Name]" starts a language (id = order), key=value lines follow.
+		string[] languages = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Languages.txt")).Split('[', System.StringSplitOptions.RemoveEmptyEntries);
+		Make.Add<LocalizeManager>(Root).LanguagesArr = System.Array.ConvertAll(languages, l => new LanguageData { MyText = new TextAsset { name = l.Substring(0, l.IndexOf(']')), text = l.Substring(l.IndexOf(']') + 1) } });
 		Make.Add<UI_Manager>(Root);
 		Make.Add<LevelGUI>(Make.Obj("LevelGUI", Root.transform));
 	}

@@ -2,6 +2,7 @@
 
 // One animation of a sprite: frameCount frames shown at framerate frames per second, looping or not.
 // The host or a test configures these; the sprite keeps the playing state itself.
+[System.Serializable]
 public class UVAnimation
 {
 	public string name;

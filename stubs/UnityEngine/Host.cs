@@ -81,15 +81,15 @@ namespace UnityEngine
 			for (float t = 0; t < seconds - 1e-4f; t += dt) Step(dt);
 		}
 
-		/// <summary>One frame: triggers, fixed waits, Start, Update, coroutines, LateUpdate, end of frame, destroys, loads.</summary>
+		/// <summary>One frame: Start, triggers, fixed waits, Update, coroutines, LateUpdate, end of frame, destroys, loads.</summary>
 		public static void Step(float dt = 1f / 60f)
 		{
 			Time.Advance(dt);
 			int frame = Time.frameCount;
-			physicsStep();
-			resume(c => c.wait is WaitForFixedUpdate && c.waitFrame < frame);
 			foreach (MonoBehaviour mb in behaviours(true))
 				if (!mb._started && mb._awoken) { mb._started = true; Send(mb, "Start"); }
+			physicsStep();
+			resume(c => c.wait is WaitForFixedUpdate && c.waitFrame < frame);
 			foreach (MonoBehaviour mb in behaviours(true))
 				if (mb._started) Send(mb, "Update");
 			resume(c => c.waitFrame < frame && (c.wait == null || c.wait is Coroutine co && co.done
@@ -286,8 +286,8 @@ namespace UnityEngine
 				foreach (Transform child in go.transform._children.ToArray()) destroyNow(child.gameObject);
 				foreach (Component c in go._components.ToArray()) destroyNow(c);
 				go._destroyed = true;
-				_objects.Remove(go);
-				if (go.transform._parent != null) go.transform._parent._children.Remove(go.transform);
+				_objects.RemoveAll(o => ReferenceEquals(o, go));
+				if (go.transform._parent != null) go.transform._parent._children.RemoveAll(t => ReferenceEquals(t, go.transform));
 				return;
 			}
 			Component comp = (Component)obj;
@@ -298,7 +298,8 @@ namespace UnityEngine
 			}
 			if (comp is Collider col) _collidersById.Remove(col._id);
 			comp._destroyed = true;
-			if (!(comp is Transform)) comp.gameObject._components.Remove(comp);
+			// By reference: destroyed objects compare equal to each other, so Remove could take another.
+			if (!(comp is Transform)) comp.gameObject._components.RemoveAll(c => ReferenceEquals(c, comp));
 		}
 
 		internal static Object Instantiate(Object original)
@@ -349,7 +350,7 @@ namespace UnityEngine
 				bool engine = t.Namespace == "UnityEngine";
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.IsNotSerialized) continue;
+					if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					f.SetValue(dst, cloneValue(f.GetValue(src), map, engine));
 				}
@@ -376,7 +377,7 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(cloneValue(item, map, engine));
 				return copy;
 			}
-			if (v.GetType().IsSerializable || engine)
+			if (v.GetType().IsDefined(typeof(SerializableAttribute), false) || engine)
 			{
 				if (map.TryGetValue(v, out mapped)) return mapped;
 				object copy = _memberwiseClone.Invoke(v, null);

@@ -1,0 +1,27 @@
+// Stand-in for the in-app purchase store, written for this project; not the vendor's code.
+using System;
+using UnityEngine;
+
+// Takes no payment: every purchase request ends with PurchaseFailed. Only a test may set AnswerPaid;
+// the paid answer then raises nothing, so nothing is unlocked by it.
+public static class StoreService
+{
+	public static event Action<string> PurchaseCancelled;
+	public static event Action<string> PurchaseFailed;
+	public static bool AnswerPaid;
+
+	public static void Purchase(string productId)
+	{
+		Debug.Log("[Store] purchase " + productId + (AnswerPaid ? ": paid" : ": not paid"));
+		if (!AnswerPaid && PurchaseFailed != null)
+			PurchaseFailed("no payment in this build");
+	}
+
+	// For tests: drops the handlers of earlier managers and answers unpaid again.
+	public static void Reset()
+	{
+		PurchaseCancelled = null;
+		PurchaseFailed = null;
+		AnswerPaid = false;
+	}
+}
