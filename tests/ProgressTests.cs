@@ -172,6 +172,40 @@ public class ProgressTests
 	}
 
 	[Fact]
+	public void LanguageTextsSwitchAndTheChoiceIsKept()
+	{
+		string file = System.IO.Path.GetTempFileName();
+		Fresh(file);
+		LocalizeManager lm = LocalizeManager.Instance;
+		Assert.Equal(0, lm.LanguageId);
+		Assert.Equal("English", lm.CurLanguage.MyText.name);
+		Assert.Equal("You need", lm.GetText("howunlocklevelp1"));
+		// Every language has each key the menus ask for.
+		string[] keys = { "bonusgununlockl1", "bonusgununlockl2", "bonusunlock", "gununlock", "howunlockbonus", "howunlocklevelp1", "howunlocklevelp2", "digit10", "digit20" };
+		for (int id = 0; id < lm.LanguagesArr.Length; id++)
+		{
+			lm.SetLanguage(id);
+			foreach (string key in keys)
+				Assert.NotEqual(key, lm.GetText(key));
+		}
+		lm.SetLanguage(1);
+		Assert.Equal("French", lm.CurLanguage.MyText.name);
+		Assert.Equal("Pistolet débloqué !", lm.GetText("gununlock"));
+
+		Restart(file);
+		Assert.Equal(1, LocalizeManager.Instance.LanguageId);
+		// CafeBazzar builds start in language 14, Persian, with its own digits.
+		PortalManager.MyPortal = PortalNames.CafeBazzar;
+		try
+		{
+			Fresh();
+			Assert.Equal("Persian", LocalizeManager.Instance.CurLanguage.MyText.name);
+			Assert.Equal("۱۰", LocalizeManager.Instance.GetText("digit10"));
+		}
+		finally { PortalManager.MyPortal = PortalNames.ixviRen; }
+	}
+
+	[Fact]
 	public void ControlPositionsDefaultFromScreenEdgesAndSavedOnesAreKept()
 	{
 		string file = System.IO.Path.GetTempFileName();

@@ -38,7 +38,7 @@ public static class Managers
 		string[] languages = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Languages.txt")).Split('[', System.StringSplitOptions.RemoveEmptyEntries);
 		Make.Add<LocalizeManager>(Root).LanguagesArr = System.Array.ConvertAll(languages, l => new LanguageData { MyText = new TextAsset { name = l.Substring(0, l.IndexOf(']')), text = l.Substring(l.IndexOf(']') + 1) } });
 		Make.Add<UI_Manager>(Root);
-		Make.Add<LevelGUI>(Make.Obj("LevelGUI", Root.transform));
+		Level.BuildGUI(Make.Obj("LevelGUI", Root.transform));
 	}
 
 	static void buildSound()
