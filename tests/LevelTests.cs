@@ -7,7 +7,7 @@ public class LevelTests
 	static GameSceneManager Gsm { get { return GameSceneManager.Instance; } }
 	static GameState State { get { return CoreManager.Instance.CurrentState; } }
 
-	static void Load(string scene = "0")
+	static void Load(string scene = "1")
 	{
 		Host.Reset();
 		PlayerPrefs.FilePath = null;
@@ -40,23 +40,33 @@ public class LevelTests
 		Host.Run(0.1f);
 	}
 
+	/// <summary>A mouse tap on the button with these ids that is on screen.</summary>
 	static void Tap(int id, int secondId)
 	{
 		foreach (GameObject go in Host.Objects)
 		{
 			UI_Button b = go.GetComponent<UI_Button>();
-			if (go.active && b && b.Id == id && b.SecondId == secondId)
-			{
-				UI_Manager.Instance.ReceiveMouseTouchEvent(b, new MouseOrTouchEvent { type = MouseOrTouchType.TouchOrMouseDown });
-				return;
-			}
+			if (!go.active || !b || b.Id != id || b.SecondId != secondId) continue;
+			Vector3 p = Camera.main.WorldToScreenPoint(b.collider.bounds.center);
+			if (p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height) continue;
+			Input.SetMousePosition(new Vector3(p.x, p.y));
+			Input.SetKey("Mouse0", true);
+			Host.Step();
+			Input.SetKey("Mouse0", false);
+			Host.Step();
+			return;
 		}
-		Assert.Fail("no button " + id + "/" + secondId);
+		Assert.Fail("no button on screen " + id + "/" + secondId);
 	}
 
 	static void Near(float expected, float actual, float tolerance = 2)
 	{
 		Assert.InRange(actual, expected - tolerance, expected + tolerance);
+	}
+
+	static bool Shown(GameObject buttons)
+	{
+		return buttons.active && buttons.GetComponentInChildren<UI_Button>().Enable && buttons.transform.localPosition.y == 0;
 	}
 
 	static int Digit(PackedSprite[] digits, int i) { return digits[i].GetCurAnim().GetCurPosition(); }
@@ -79,6 +89,19 @@ public class LevelTests
 		Near(x, CameraController.Instance.transform.position.x);
 		Hold("Left", 0.5f);
 		Assert.True(Hero.transform.position.x < x - 100);
+
+		// The on-screen right button and the joystick axis move the hero too.
+		x = Hero.transform.position.x;
+		Vector3 p = Camera.main.WorldToScreenPoint(LevelGUI.Instance.ControlsTrArr[1].position);
+		Input.SetMousePosition(new Vector3(p.x, p.y));
+		Hold("Mouse0", 1f);
+		Assert.True(Hero.transform.position.x > x + 200);
+		x = Hero.transform.position.x;
+		Input.SetAxis("JoystickHorizontal", -1);
+		Host.Run(1f);
+		Input.SetAxis("JoystickHorizontal", 0);
+		Host.Run(0.2f);
+		Assert.True(Hero.transform.position.x < x - 200);
 
 		// A tap jump, then a held jump goes higher; both land back on the ground.
 		float top = 0;
@@ -143,8 +166,9 @@ public class LevelTests
 		StartRun();
 		LevelGUI gui = LevelGUI.Instance;
 		Tap(7, 0);
+		Host.Run(0.5f);
 		Assert.Equal(GameState.PauseGame, State);
-		Assert.False(gui.PlayButtons.active);
+		Assert.False(Shown(gui.PlayButtons));
 		Assert.False(Hero.enabled);
 		Tap(6, 1);
 		Assert.Equal(0, SoundManager.Instance.SFX_SENVolume);
@@ -152,15 +176,17 @@ public class LevelTests
 		Tap(6, 3);
 		Host.Run(0.5f);
 		Assert.Equal(GameState.StartGame, State);
-		Assert.True(gui.PlayButtons.active);
+		Assert.True(Shown(gui.PlayButtons));
 		Assert.True(Hero.enabled);
 
 		Input.SetKey("Escape", true); Host.Step(); Input.SetKey("Escape", false);
 		Assert.Equal(GameState.PauseGame, State);
+		Host.Run(0.5f);
 		Tap(6, 3);
 		Host.Run(0.5f);
 		Host.SendToAll("OnApplicationFocus", false);
 		Assert.Equal(GameState.PauseGame, State);
+		Host.Run(0.5f);
 		Tap(6, 4);
 		Host.Run(1f);
 		Assert.Equal("MainMenu", Host.LoadedLevelName);
@@ -278,6 +304,7 @@ public class LevelTests
 		Assert.Equal(4, main.MainMenuFocusLevel);
 		Assert.True(main.IsComeFromGameScene);
 		LevelGUI gui = LevelGUI.Instance;
+		Host.Run(0.4f);
 		Assert.True(gui.IsCounting);
 		Tap(6, 9);
 		Assert.False(gui.IsCounting);
@@ -296,20 +323,20 @@ public class LevelTests
 	public void BestTimeIsKeptOnlyWhenLowerAndRetryFromWinRestarts()
 	{
 		Load();
-		MainManager.Instance.SetLevelTime(0, 5);
-		MainManager.Instance.SetLevelScore(0, 9000);
+		MainManager.Instance.SetLevelTime(1, 5);
+		MainManager.Instance.SetLevelScore(1, 9000);
 		Win(10, 100);
-		Assert.Equal(5, MainManager.Instance.GetLevelTime(0));
-		Assert.Equal(9000, MainManager.Instance.GetLevelScore(0));
-		Assert.False(MainManager.Instance.GetLevelTrophyState(0, 4));
+		Assert.Equal(5, MainManager.Instance.GetLevelTime(1));
+		Assert.Equal(9000, MainManager.Instance.GetLevelScore(1));
+		Assert.False(MainManager.Instance.GetLevelTrophyState(1, 4));
 		Host.Run(2f);
 		Tap(6, 6);
 		Host.Run(0.5f);
 		Assert.Equal(GameState.LevelStarted, State);
 		Near(0, Hero.transform.position.x);
-		MainManager.Instance.SetLevelTime(0, 100);
+		MainManager.Instance.SetLevelTime(1, 100);
 		Win(10, 100);
-		Assert.InRange(MainManager.Instance.GetLevelTime(0), 10, 10.2f);
+		Assert.InRange(MainManager.Instance.GetLevelTime(1), 10, 10.2f);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -373,7 +400,7 @@ public class LevelTests
 		Assert.True(gui.ShootButton.active);
 		gui.SetActive(false);
 		Assert.False(gui.Hud.active);
-		Assert.False(gui.PlayButtons.active);
+		Assert.False(Shown(gui.PlayButtons));
 		Assert.Empty(Host.Exceptions);
 	}
 }

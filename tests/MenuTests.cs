@@ -43,13 +43,13 @@ public class MenuTests : IDisposable
 	/// <summary>The main menu as it loads on the way back from a level whose results set flags.</summary>
 	static void FromLevel(Action set)
 	{
-		Begin("Logo");
+		Begin("MainMenu");
 		Host.RegisterScene("Level", () => {});
 		Application.LoadLevel("Level");
 		Host.Step();
 		MainManager.Instance.IsComeFromGameScene = true;
 		set();
-		Application.LoadLevel("MainMenu");
+		MainManager.Instance.LoadScene("MainMenu");
 		Host.Run(1.5f);
 	}
 
@@ -264,7 +264,7 @@ public class MenuTests : IDisposable
 		Tap(21, 1, 1);
 		Assert.True(Shown("Chapters"));
 		ItemScroller chapters = MainMenu.Instance.ChaptersItemScroller;
-		Transform two = chapters.ItemsArr[1];
+		Transform two = MainMenu.Instance.ChaptersEffectArr[0].transform;
 		Vector3 rest = two.localPosition;
 		chapters.CurrentItem = 1;
 		Tap(12);
@@ -322,7 +322,7 @@ public class MenuTests : IDisposable
 		MainMenu.Instance.ChaptersItemScroller.CurrentItem = 1;
 		Tap(12, 0, 1);
 		MainMenu.Instance.ChapterItemsArr[1].CurrentItem = 2;
-		Transform icon = MainMenu.Instance.ChapterItemsArr[1].ItemsArr[2];
+		Transform icon = MainMenu.Instance.ChapterItemsArr[1].ItemsArr[2].GetComponent<LevelIcon>().MyEffect.transform;
 		Vector3 rest = icon.localPosition;
 		Tap(MainMenu.Instance.ChapterItemsArr[1]);
 		Assert.NotEqual(rest, icon.localPosition);

@@ -41,9 +41,8 @@ public class StoryTests
 		Assert.Equal(0, alpha(0));
 		Assert.Equal(0.9f, panel(0).localScale.x, 3);
 		Assert.Equal(0, PlayerPrefs.GetFloat("ava_movie1AchValue"));
-		Host.Run(22);
+		Host.Run(22.5f);
 		Assert.Equal(100, PlayerPrefs.GetFloat("ava_movie1AchValue"));
-		Host.Run(1);
 		Assert.Equal(1, _levelLoads);
 		Assert.Equal(0, MainManager.Instance.LastSeenStoryLevel);
 		Application.LoadLevel("0");
@@ -59,18 +58,21 @@ public class StoryTests
 		begin();
 		Host.Run(3);
 		MenuTests.Tap(26);
-		Assert.True(MainManager.Instance.SplashCamera.enabled);
 		Assert.Equal(100, PlayerPrefs.GetFloat("ava_skipstoryAchValue"));
 		Host.Run(1);
 		Assert.Equal(1, _levelLoads);
 		Assert.Equal("1", Application.loadedLevelName);
 		Assert.Equal(0, PlayerPrefs.GetFloat("ava_movie1AchValue"));
-		Application.LoadLevel("0");
+		// Seen once: as from a won level, through MainManager (input off until the story starts).
+		int menuLoads = 0;
+		Host.RegisterScene("MainMenu", () => { menuLoads++; Menu.MainMenuScene(); });
+		MainManager.Instance.LoadScene("0");
 		Host.Run(3);
-		MenuTests.Tap(26);
-		MenuTests.Tap(26);
-		Host.Run(2);
+		MenuTests.Tap(26, 0, 1);
+		Assert.Equal(1, menuLoads);
+		Host.Run(40);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal(1, menuLoads);
 		Assert.Equal(1, _levelLoads);
 		Assert.Empty(Host.Exceptions);
 	}

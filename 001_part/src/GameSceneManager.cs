@@ -24,10 +24,7 @@ public class GameSceneManager : PauseableObject
 	public int LevelId;
 	public Pool ScorePopUpPool, DragonFireBallCavePool, DragonFireBallIcePool;
 	public ParticleSystem HitParticle, PickUpParticle, PortParticle, StoneDustParticle;
-	/// <summary>
-	/// Seconds from the death to the game over menu.
-	/// </summary>
-	public float GameOverDelay = 1f;
+	public float GameOverDelay = 1f;	// seconds from the death to the game over menu
 	[HideInInspector]
 	public bool NonStopAchievement, GotAnyHeart;
 
@@ -53,13 +50,8 @@ public class GameSceneManager : PauseableObject
 		}
 	}
 
-	/// <summary>
-	/// Running time of the level since it started or restarted, stopped while paused.
-	/// </summary>
+	// Time since the level (re)started, stopped while paused; LevelTime counts from the first move.
 	public float GameTime { get { return _gameTime; } }
-	/// <summary>
-	/// Time of the run counted from the player's first move; the level result.
-	/// </summary>
 	public float LevelTime { get { return _levelTime; } }
 	public int Score { get { return _score; } }
 	public int DiamondCount { get { return _diamondCount; } }
@@ -120,9 +112,7 @@ public class GameSceneManager : PauseableObject
 		LevelGUI.Instance.UpdateScore(_score);
 	}
 
-	/// <summary>
-	/// Counts a diamond taken (got) or given back; offset is where it was taken, from the game camera.
-	/// </summary>
+	// offset: where the pickup was, from the game camera.
 	public void GotDiamond(bool got, Vector3 offset)
 	{
 		_diamondCount += got ? 1 : -1;
@@ -149,6 +139,8 @@ public class GameSceneManager : PauseableObject
 		_playerStart = _isLevelEnded = NonStopAchievement = GotAnyHeart = false;
 		_gameTime = _levelTime = 0f;
 		_score = _diamondCount = _puzzleCount = 0;
+		// After a game over the clock runs again from the restart.
+		enabled = true;
 		CoreManager.Instance.SetState(GameState.LevelStarted);
 		LevelGUI.Instance.UpdateScore(0);
 		LevelGUI.Instance.UpdateTime(0f);
@@ -156,9 +148,7 @@ public class GameSceneManager : PauseableObject
 		UI_Manager.Instance.SetKeyState(KeyStates.playing);
 	}
 
-	/// <summary>
-	/// Called by MainCharacter when its last heart is lost.
-	/// </summary>
+	// Called by MainCharacter when its last heart is lost.
 	public void GameOver()
 	{
 		UI_Manager.Instance.SetKeyState(KeyStates.none);

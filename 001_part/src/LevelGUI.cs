@@ -7,29 +7,16 @@ using UnityEngine;
 public class LevelGUI : MonoBehaviour
 {
 	public GameObject Hud, PlayButtons, ShootButton, BossBar;
-	/// <summary>
-	/// Shown on the pause menu's effects and music buttons while that sound is off.
-	/// </summary>
-	public GameObject EffectsCross, MusicCross;
+	public GameObject EffectsCross, MusicCross;	// shown while that sound is off
 	public Transform BossBarFill;
-	/// <summary>
-	/// Left arrow, right arrow, fire and jump, placed at MainManager.ButtonPositionsArr.
-	/// </summary>
+	// Left arrow, right arrow, fire and jump, placed at MainManager.ButtonPositionsArr.
 	public Transform[] ControlsTrArr = new Transform[0];
 	public GameObject[] HeartsArr = new GameObject[0];
-	/// <summary>
-	/// Digits from the ones place up; time shows minutes and seconds as mmss.
-	/// </summary>
+	// Digits from the ones place up; time shows minutes and seconds as mmss; trophies: time, puzzle.
 	public PackedSprite[] ScoreDigitsArr = new PackedSprite[0], TimeDigitsArr = new PackedSprite[0],
 		WinScoreDigitsArr = new PackedSprite[0], WinTimeDigitsArr = new PackedSprite[0];
-	/// <summary>
-	/// The time trophy and the puzzle trophy on the win menu.
-	/// </summary>
 	public GameObject[] WinTrophiesArr = new GameObject[2];
-	/// <summary>
-	/// Seconds the win menu takes to count up the time and score.
-	/// </summary>
-	public float CountDuration = 1.5f;
+	public float CountDuration = 1.5f;	// seconds of the win menu's count
 
 	private bool _counting;
 	private float _countTime, _winTime;
@@ -38,14 +25,12 @@ public class LevelGUI : MonoBehaviour
 	private static LevelGUI _reference = null;
 	public static LevelGUI Instance { get { return _reference; } }
 
-	/// <summary>
-	/// True while the win menu is counting up.
-	/// </summary>
 	public bool IsCounting { get { return _counting; } }
 
 	void Awake()
 	{
 		_reference = this;
+		SetPlayButtonsState(false, false);
 	}
 
 	public void SetActive(bool active)
@@ -59,12 +44,16 @@ public class LevelGUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows or hides the play buttons; the shoot button only shows with the gun unlocked.
+	/// Shows or hides the play buttons. Hidden ones wait below the screen and ignore taps; they stay
+	/// active, as the button tapped may be the one hiding them. The shoot button needs the gun.
 	/// </summary>
 	public void SetPlayButtonsState(bool animate, bool visible)
 	{
 		if (!PlayButtons) return;
-		PlayButtons.SetActiveRecursively(visible);
+		PlayButtons.transform.localPosition = new Vector3(0f, visible ? 0f : -1000f, 0f);
+		foreach (UI_BaseClass button in PlayButtons.GetComponentsInChildren<UI_BaseClass>()) {
+			button.Enable = visible;
+		}
 		if (!visible) return;
 		if (ShootButton) ShootButton.SetActiveRecursively(PurchaseManager.Instance.GunUnlocked);
 		Vector3[] positions = MainManager.Instance.ButtonPositionsArr;

@@ -10,23 +10,14 @@ public class MainCharacter : PauseableObject
 	[HideInInspector]
 	public bool Left, Right, Jump, JumpHold, Shoot;
 	public float MoveSpeed, Acceleration, JumpSpeed, MaxFallSpeed;
-	/// <summary>
-	/// Share of G while the jump is held on the way up, so a held jump goes higher.
-	/// </summary>
-	public float JumpHoldGravityRate = 0.5f;
+	public float JumpHoldGravityRate = 0.5f;	// share of G while a held jump rises
 	public float HurtJumpSpeed, HurtSpeedX, StompJumpSpeed;
-	/// <summary>
-	/// Seconds the hero cannot be hurt after landing from a hurt jump or leaving a hole.
-	/// </summary>
-	public float HurtBlinkDuration;
-	public float GodModeDuration;
+	// Seconds the hero cannot be hurt after landing from a hurt jump or leaving a hole.
+	public float HurtBlinkDuration, GodModeDuration;
 	public float MinHorizontalOverlapToHit;
 	public int MaxHearts = 3;
 	public Pool BulletPool;
-	/// <summary>
-	/// Where a bullet starts, for the hero facing right; x is mirrored when facing left.
-	/// </summary>
-	public Vector3 BulletOffset;
+	public Vector3 BulletOffset;	// from the hero facing right; x mirrored facing left
 
 	private Transform _transform;
 	private Collider _collider;
@@ -46,9 +37,6 @@ public class MainCharacter : PauseableObject
 	public bool IsOnGround { get { return _onGround; } }
 	public bool HasAllHearts { get { return _hearts >= MaxHearts; } }
 	public int Hearts { get { return _hearts; } }
-	/// <summary>
-	/// Bullets thrown in this attempt.
-	/// </summary>
 	public int BulletCount { get { return _bulletCount; } }
 
 	private static MainCharacter _reference = null;
@@ -269,9 +257,7 @@ public class MainCharacter : PauseableObject
 		StartCoroutine(iDeathFall());
 	}
 
-	/// <summary>
-	/// The death jump and fall through everything; runs while the game is closed.
-	/// </summary>
+	// The death jump and fall through everything; runs while the game is closed.
 	private IEnumerator iDeathFall()
 	{
 		float bottom = GameSceneManager.Instance.LevelDataObject.RestrictDown.position.y - 1000f;

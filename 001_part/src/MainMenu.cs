@@ -161,6 +161,8 @@ public class MainMenu : MonoBehaviour
 		}
 
 		InputManager.Instance.InputCamera = Camera.mainCamera;
+		// MainManager.LoadScene turns input off before the load; this scene takes it back.
+		InputManager.Instance.EnableInput = true;
 		
 		// Level 25 unlocked opens chapters two and three; level 13 opens only chapter two.
 		if(MainManager.Instance.IsLevelUnlocked(25))

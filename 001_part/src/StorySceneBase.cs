@@ -32,6 +32,8 @@ public abstract class StorySceneBase : MonoBehaviour
 		SoundManager.Instance.PlayMusic(MusicId);
 
 		InputManager.Instance.InputCamera = Camera.mainCamera;
+		// MainManager.LoadScene turns input off before the load; this scene takes it back.
+		InputManager.Instance.EnableInput = true;
 		// Scales the orthographic size so the visible width comes to 1136 world units, whatever
 		// the aspect ratio.
 		Camera.main.orthographicSize *= 1136/ (Camera.main.ViewportToWorldPoint(new Vector3(1, 1, 0)) - Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0))).x;

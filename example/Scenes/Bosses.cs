@@ -68,8 +68,8 @@ public static class Bosses
 		w.CenterTr = Make.Obj("Center", rt, Center, 0).transform;
 		w.WitchPortalParticleP1 = Make.Add<ParticleSystem>(Make.Obj("WitchPortal", rt));
 		w.WitchPortalParticleP2 = Make.Add<ParticleSystem>(Make.Obj("WitchPortal2", w.WitchPortalParticleP1.transform));
-		w.LeftStopTrigger = Make.Box(Make.Obj("LeftStop", rt, Center - 580, 200), 20, 600);
-		w.RightStopTrigger = Make.Box(Make.Obj("RightStop", rt, Center + 580, 200), 20, 600);
+		w.LeftStopTrigger = Make.Box(Make.Obj("LeftStop", rt, Center - 800, 200), 20, 600);
+		w.RightStopTrigger = Make.Box(Make.Obj("RightStop", rt, Center + 800, 200), 20, 600);
 
 		GameObject magic = Make.Obj("WitchMagic", rt);
 		magic.tag = "Obstacle";
@@ -77,7 +77,7 @@ public static class Bosses
 		Make.Add<ObstacleHitObject>(magic);
 		w.MyWitchMagic = Make.Add<WitchMagic>(magic);
 		w.MyWitchMagic.Speed = 300;
-		w.MyWitchMagic.TurnSpeed = 2;
+		w.MyWitchMagic.TurnSpeed = 4;
 		magic.SetActiveRecursively(false);
 	}
 

@@ -2,14 +2,14 @@ using UnityEngine;
 
 /// <summary>
 /// Level scenes: Build makes what every level has and returns the level root for builders to add
-/// their own objects; Register registers the example levels "0" to "10". A level loads its back scene
+/// their own objects; Register registers the example levels "1" to "10" (scene "0" is the story). A level loads its back scene
 /// and the share scene (Menu registers them).
 /// World units are GUI pixels: the game camera shows 1136 x 640, the ground top is at y 0.
 /// </summary>
 public static class Level
 {
 	public const int PlatformLayer = 8;
-	public const int FirstLevel = 0, LastLevel = 10;
+	public const int FirstLevel = 1, LastLevel = 10;
 
 	public static GameObject Build(int levelId, BackScnenNames back)
 	{
@@ -138,7 +138,6 @@ public static class Level
 			gui.ShootButton.transform, button(pb, "Jump", 3, 0, 100).transform };
 		button(pb, "Pause", 7, 0, 60).transform.localPosition = new Vector3(520, 270, 0);
 		gui.Hud.SetActiveRecursively(false);
-		gui.PlayButtons.SetActiveRecursively(false);
 
 		Transform pause = menu(t, "PauseMenu", FadeGroups.pauseMenuIn, FadeGroups.pauseMenuOut);
 		UI_Button effects = button(pause, "Effects", 6, 1, 80, -150, 0).GetComponent<UI_Button>();
@@ -184,7 +183,7 @@ public static class Level
 	{
 		PackedSprite[] arr = new PackedSprite[count];
 		for (int i = 0; i < count; i++)
-			arr[i] = Make.Sprite<PackedSprite>(Make.Obj(name + i, parent, x - 30 * i, y), "Digits", 10, 10f, false);
+			arr[i] = Make.Sprite<PackedSprite>(Make.Obj(name + i, parent, x - 30 * i, y), "Digits", 10, 0f, false);
 		return arr;
 	}
 

@@ -94,26 +94,22 @@ public static class Menu
 		m.ControlsEditorBtn = Make.Obj("Art", opt[0].transform);
 		m.LeaderboardBtn = Make.Obj("Art", soc[1].transform);
 		m.AchievementBtn = Make.Obj("Art", soc[2].transform);
-		m.AppStoreBtn = mover(btn("AppStore", r, 0, 0, 23), -500, 250, FadeGroups.mainMenuIn, FadeGroups.mainMenuOut);
-		m.GunMenuBtn = mover(btn("GunMenu", r, 0, 0, 24), 500, 250, FadeGroups.mainMenuIn, FadeGroups.mainMenuOut);
-		m.BuyGunBtn = mover(btn("BuyGun", r, 0, 0, 24, 1), 380, 250, FadeGroups.mainMenuIn, FadeGroups.mainMenuOut);
+		m.AppStoreBtn = mover(btn("AppStoreBtn", r, 0, 0, 23), -500, 250, FadeGroups.mainMenuIn, FadeGroups.mainMenuOut);
+		m.GunMenuBtn = mover(btn("GunMenuBtn", r, 0, 0, 24), 500, 250, FadeGroups.mainMenuIn, FadeGroups.mainMenuOut);
+		m.BuyGunBtn = mover(btn("BuyGunBtn", r, 0, 0, 24, 1), 380, 250, FadeGroups.mainMenuIn, FadeGroups.mainMenuOut);
 
 		// Chapter menu: a scroller of three chapters, the later two with a lock or a title.
 		Transform chapters = panel("Chapters", r, FadeGroups.chapterMenuIn, FadeGroups.chapterMenuOut);
 		Transform[] items = new Transform[3];
 		m.ChaptersItemScroller = scroller("ChapterScroller", chapters, 12, items, 500);
 		m.ChaptersEffectArr = new Effect[2];
-		for (int i = 0; i < 3; i++)
-		{
-			Make.Sprite<PackedSprite>(items[i].gameObject);
-			if (i > 0) m.ChaptersEffectArr[i - 1] = Make.Add<Effect>(items[i].gameObject);
-		}
+		for (int i = 1; i < 3; i++) m.ChaptersEffectArr[i - 1] = art(items[i]);
 		m.ChapterTwoLock = Make.Obj("Lock", items[1]);
 		m.ChapterTwoTitle = Make.Obj("Title", items[1]);
 		m.ChapterThreeLock = Make.Obj("Lock", items[2]);
 		m.ChapterThreeTitle = Make.Obj("Title", items[2]);
 		btn("Back", chapters, -500, 250, 11);
-		m.UnlockAllLevelsBtn = mover(btn("UnlockAll", r, 0, 0, 30), 500, 250, FadeGroups.chapterMenuIn, FadeGroups.chapterMenuOut);
+		m.UnlockAllLevelsBtn = mover(btn("UnlockAllBtn", r, 0, 0, 30), 500, 250, FadeGroups.chapterMenuIn, FadeGroups.chapterMenuOut);
 
 		// Chapters 1 to 3: scrollers of twelve level icons, levels 12*c to 12*c+11.
 		m.ChapterItemsArr = new ItemScroller[3];
@@ -127,8 +123,7 @@ public static class Menu
 				LevelIcon li = Make.Add<LevelIcon>(icons[j].gameObject);
 				li.LevelId = 12 * c + j;
 				li.LevelName = li.LevelId.ToString();
-				Make.Sprite<PackedSprite>(li.gameObject);
-				li.MyEffect = Make.Add<Effect>(li.gameObject);
+				li.MyEffect = art(icons[j]);
 				li.MyRef = new LevelIconRef { LockIcon = Make.Obj("Lock", icons[j]) };
 			}
 			btn("Back", ch, -500, 250, 21, c + 1);
@@ -168,7 +163,7 @@ public static class Menu
 			MatTransparencyFade f = Make.Add<MatTransparencyFade>(t.gameObject);
 			f.TransparencyToDataArr = new[] {
 				new TransparencyToData { MyFadeGroup = FadeGroups.CreditsIn, EndAlpha = 1, Duration = FadeTime },
-				new TransparencyToData { MyFadeGroup = FadeGroups.CreditsOut, EndAlpha = 0, Duration = FadeTime } };
+				new TransparencyToData { MyFadeGroup = FadeGroups.CreditsOut, EndAlpha = 0, Duration = FadeTime / 2 } };
 		}
 
 		// Popups opened on the way back from a level or from the gun button.
@@ -198,6 +193,14 @@ public static class Menu
 		b.Id = id;
 		b.SecondId = second;
 		return b;
+	}
+
+	/// <summary>The art of a scroller item: a sprite child whose Effect shakes it while the item stays in place.</summary>
+	static Effect art(Transform item)
+	{
+		GameObject go = Make.Obj("Art", item);
+		Make.Sprite<PackedSprite>(go);
+		return Make.Add<Effect>(go);
 	}
 
 	static GameObject cross(GameObject button, string name)
@@ -244,7 +247,7 @@ public static class Menu
 	static ItemScroller scroller(string name, Transform parent, int id, Transform[] items, float spacing)
 	{
 		ItemScroller s = ui<ItemScroller>(name, parent, 0, 0, id, 0, 900, 400);
-		s.MoveSpeedDecAcc = 3000;
+		s.MoveSpeedDecAcc = 8000;
 		s.MinSpeed = 400;
 		s.ScrollObject = Make.Obj("Items", s.transform).transform;
 		for (int i = 0; i < items.Length; i++) items[i] = Make.Obj("Item" + i, s.ScrollObject, spacing * i).transform;

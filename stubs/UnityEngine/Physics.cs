@@ -22,7 +22,7 @@ namespace UnityEngine
 	public abstract class Collider : Component
 	{
 		static int _nextId;
-		internal readonly int _id = ++_nextId;
+		[System.NonSerialized] internal readonly int _id = ++_nextId;
 		public bool enabled = true;
 		public bool isTrigger;
 		public Vector3 center;
