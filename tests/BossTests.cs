@@ -127,6 +127,7 @@ public class BossTests
 		Until(() => Witch.WitchSpr.GetCurAnim().name == "Idle", 2);
 		Assert.True(Witch.MyWitchMagic.gameObject.active);
 		Assert.False(Ended);
+		Assert.True(Witch.OnUpHit());  // a stomp on her open hat hurts the hero
 		// Her magic flies at the hero and hurts him.
 		Transform magic = Witch.MyWitchMagic.transform;
 		Hero.collider.enabled = true;

@@ -300,7 +300,7 @@ public class MenuTests : IDisposable
 		Tap(10, 0, 1);
 		Tap(12, 0, 1);
 		MainMenu.Instance.ChapterItemsArr[0].CurrentItem = 1;
-		Tap(20);
+		Tap(20, 1);
 		Assert.Equal(1, MainManager.Instance.MainMenuFocusLevel);
 		Assert.False(SoundManager.Instance.IsPlayingMusic(0));
 		Assert.True(MainManager.Instance.SplashCamera.enabled);
@@ -351,9 +351,9 @@ public class MenuTests : IDisposable
 		Tap(10, 0, 1);
 		Tap(12, 0, 1);
 		MainMenu.Instance.ChapterItemsArr[0].CurrentItem = 3;
-		for (int i = 0; i < 10; i++) Tap(20);
+		for (int i = 0; i < 10; i++) Tap(20, 1);
 		Assert.Equal(0, Ach(AchievementsList.ava_taplockedlevelxtimes));
-		Tap(20);
+		Tap(20, 1);
 		Assert.Equal(100, Ach(AchievementsList.ava_taplockedlevelxtimes));
 		Assert.Empty(Host.Exceptions);
 	}

@@ -41,7 +41,7 @@ public class StoryTests
 		Assert.Equal(0, alpha(0));
 		Assert.Equal(0.9f, panel(0).localScale.x, 3);
 		Assert.Equal(0, PlayerPrefs.GetFloat("ava_movie1AchValue"));
-		Host.Run(22.5f);
+		Host.Run(23.1f);
 		Assert.Equal(100, PlayerPrefs.GetFloat("ava_movie1AchValue"));
 		Assert.Equal(1, _levelLoads);
 		Assert.Equal(0, MainManager.Instance.LastSeenStoryLevel);

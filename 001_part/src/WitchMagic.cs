@@ -8,16 +8,20 @@ using UnityEngine;
 public class WitchMagic : PauseableObject
 {
 	public float Speed;			// flying speed.
-	public float TurnSpeed;		// how much of the way to the hero the direction turns in a second.
+	public float TurnSpeed;		// how fast it turns toward the hero: direction change per second.
 
 	private Transform _transform;
 	private Vector3 _dir;
 	private float _timeLeft;
 
-	public void Fire(Vector3 position, Vector3 direction, float duration)
+	void Awake()
 	{
 		_transform = transform;
-		_transform.position = position;
+	}
+
+	public void Fire(Vector3 position, Vector3 direction, float duration)
+	{
+		transform.position = position;
 		_dir = direction.normalized;
 		_timeLeft = duration;
 		// Turning the object on again makes its trigger enter again whatever it touches.

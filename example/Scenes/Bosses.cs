@@ -89,7 +89,7 @@ public static class Bosses
 	// Parent x at the start of each move, by WormBoss's action id (ids without a move hold 0).
 	static readonly float[] StartX = { 0, 950, 0, 950, -150, 950, -150, -100, -100, 900, 900, 0,
 		400, 0, 400, 400, -100, 900, 400, 0, 400, 400, 900, -100 };
-	public const float ArcHeight = 380, StartY = -120;
+	public const float ArcHeight = 300, StartY = -120;
 
 	/// <summary>Six parts, head first: each a parent the worm moves, and under it the part with its
 	/// sprite, box, clips (the long sweeps a and b 2.5 s, the others 1.2 s) and hit object.</summary>

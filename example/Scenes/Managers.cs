@@ -72,6 +72,8 @@ public static class Managers
 		main.MinPuzzleToUnlockGun = 5;
 		main.SplashCamera = Make.Camera("SplashCamera", Root.transform, 320, false);
 		main.SplashCamera.enabled = false;
+		// The curtain MainManager.LoadScene fades in over the old scene and out over the new one.
+		Menu.Alpha(Make.Obj("SceneCurtain", Root.transform, 0, 0, -20), 0, FadeGroups.changeSceneIn, 1f, FadeGroups.changeSceneOut, 0f);
 		// Level 35 is the bonus level: no level leads to it and unlocking all levels skips it.
 		main.LevelTypesArr = new LevelType[LevelCount];
 		main.LevelTypesArr[LevelCount - 1] = LevelType.Bonus;

@@ -27,15 +27,15 @@ public static class Menu
 		Managers.Build();
 		// The backdrop hides the publisher logo (iWin) and the menu loading under the splash. The
 		// fades come first: they listen from their Start, which must run before Logo's.
-		alpha(Make.Obj("Splash", null, 0, 0, -10), 1, FadeGroups.logoSplashOut, 0f, FadeGroups.logoSplashIn, 1f);
-		alpha(Make.Obj("GameLogo", null, 0, 0, -20), 0, FadeGroups.logoIn, 1f, FadeGroups.logoOut, 0f);
+		Alpha(Make.Obj("Splash", null, 0, 0, -10), 1, FadeGroups.logoSplashOut, 0f, FadeGroups.logoSplashIn, 1f);
+		Alpha(Make.Obj("GameLogo", null, 0, 0, -20), 0, FadeGroups.logoIn, 1f, FadeGroups.logoOut, 0f);
 		Logo logo = Make.Add<Logo>(Make.Obj("Logo"));
 		logo.MinimumLogoDuration = 2;
 		logo.PublisherLogo = Make.Obj("PublisherLogo", logo.transform);
 		Make.Sprite<PackedSprite>(logo.PublisherLogo);
 	}
 
-	static void alpha(GameObject go, float start, params object[] groupAlpha)
+	public static void Alpha(GameObject go, float start, params object[] groupAlpha)
 	{
 		PackedSprite spr = Make.Sprite<PackedSprite>(go);
 		spr.SetSize(1136, 640);
@@ -101,7 +101,7 @@ public static class Menu
 		// Chapter menu: a scroller of three chapters, the later two with a lock or a title.
 		Transform chapters = panel("Chapters", r, FadeGroups.chapterMenuIn, FadeGroups.chapterMenuOut);
 		Transform[] items = new Transform[3];
-		m.ChaptersItemScroller = scroller("ChapterScroller", chapters, 12, items, 500);
+		m.ChaptersItemScroller = scroller("ChapterScroller", chapters, 12, 0, items, 500);
 		m.ChaptersEffectArr = new Effect[2];
 		for (int i = 1; i < 3; i++) m.ChaptersEffectArr[i - 1] = art(items[i]);
 		m.ChapterTwoLock = Make.Obj("Lock", items[1]);
@@ -117,7 +117,8 @@ public static class Menu
 		{
 			Transform ch = panel("Chapter" + (c + 1), r, FadeGroups.chapter1In + 2 * c, FadeGroups.chapter1Out + 2 * c);
 			Transform[] icons = new Transform[12];
-			m.ChapterItemsArr[c] = scroller("LevelScroller", ch, 20, icons, 300);
+			// SecondId (unread for 20) tells the chapters apart for typed taps: tap 20 2.
+			m.ChapterItemsArr[c] = scroller("LevelScroller", ch, 20, c + 1, icons, 300);
 			for (int j = 0; j < 12; j++)
 			{
 				LevelIcon li = Make.Add<LevelIcon>(icons[j].gameObject);
@@ -244,9 +245,9 @@ public static class Menu
 	}
 
 	/// <summary>An ItemScroller at the panel's centre whose items are spaced along x.</summary>
-	static ItemScroller scroller(string name, Transform parent, int id, Transform[] items, float spacing)
+	static ItemScroller scroller(string name, Transform parent, int id, int second, Transform[] items, float spacing)
 	{
-		ItemScroller s = ui<ItemScroller>(name, parent, 0, 0, id, 0, 900, 400);
+		ItemScroller s = ui<ItemScroller>(name, parent, 0, 0, id, second, 900, 400);
 		s.MoveSpeedDecAcc = 8000;
 		s.MinSpeed = 400;
 		s.ScrollObject = Make.Obj("Items", s.transform).transform;

@@ -56,7 +56,11 @@ namespace UnityEngine
 		/// <summary>Clears every object, coroutine, load, time and input state (for tests).</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in _objects) go._destroyed = true;
+			foreach (GameObject go in _objects)
+			{
+				go._destroyed = true;
+				foreach (Component c in go._components) c._destroyed = true;
+			}
 			_objects.Clear(); _coroutines.Clear(); _toDestroy.Clear(); _loads.Clear(); _contacts.Clear();
 			_collidersById.Clear(); _scenes.Clear(); Exceptions.Clear();
 			_suspend = 0; QuitRequested = false; LoadedLevelName = "";
