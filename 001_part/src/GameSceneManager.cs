@@ -24,6 +24,11 @@ public class GameSceneManager : PauseableObject
 	public int LevelId;
 	public Pool ScorePopUpPool, DragonFireBallCavePool, DragonFireBallIcePool;
 	public ParticleSystem HitParticle, PickUpParticle, PortParticle, StoneDustParticle;
+	// GuiMovingCoin pool under the game camera: picked diamonds and puzzles fly in its space from
+	// where they were to the GUI's place for them (offsets from the game camera).
+	public Pool GuiMovingCoinPool;
+	public Vector3 GuiDiamondOffset, GuiPuzzleOffset;
+	public float GuiCoinDuration = 0.6f;
 	public float GameOverDelay = 1f;	// seconds from the death to the game over menu
 	[HideInInspector]
 	public bool NonStopAchievement, GotAnyHeart;
@@ -116,11 +121,18 @@ public class GameSceneManager : PauseableObject
 	public void GotDiamond(bool got, Vector3 offset)
 	{
 		_diamondCount += got ? 1 : -1;
+		if (got) flyToGUI(offset, GuiDiamondOffset);
 	}
 
 	public void GotPuzzle(bool got, Vector3 offset)
 	{
 		_puzzleCount += got ? 1 : -1;
+		if (got) flyToGUI(offset, GuiPuzzleOffset);
+	}
+
+	private void flyToGUI(Vector3 from, Vector3 to)
+	{
+		if (GuiMovingCoinPool) GuiMovingCoinPool.Ready(from, to, GuiCoinDuration);
 	}
 
 	/// <summary>

@@ -182,8 +182,13 @@ namespace UnityEngine
 			if (go._active == value) return;
 			go._active = value;
 			if (!value)
+			{
 				foreach (Coroutine c in _coroutines.ToArray())
 					if (c.owner.gameObject == go) stop(c);
+				// Its contacts are dropped without exit, so turning it on again enters anew.
+				foreach (Component c in go._components)
+					if (c is Collider col) _contacts.RemoveWhere(k => (int)(k >> 32) == col._id || (int)k == col._id);
+			}
 			if (value && _suspend == 0 && !go._prefab) wake(go);
 		}
 
