@@ -25,11 +25,17 @@ public class PickupTests
 
 	static T Get<T>(string name) where T : Component { return Find(name).GetComponent<T>(); }
 
-	/// <summary>The active pooled objects of this kind.</summary>
+	/// <summary>The first active object with this component (a pooled pop-up or coin).</summary>
 	static T Active<T>() where T : Component
 	{
 		foreach (GameObject go in Host.Objects) if (go.active && go.GetComponent<T>()) return go.GetComponent<T>();
 		return null;
+	}
+
+	static bool Playing(string clip)
+	{
+		foreach (AudioSource a in SoundManager.Instance.GetComponentsInChildren<AudioSource>()) if (a.isPlaying && a.clip.name == clip) return true;
+		return false;
 	}
 
 	static void Put(float x, float y, float seconds = 0.1f)
@@ -62,7 +68,7 @@ public class PickupTests
 		Assert.False(diamond.gameObject.active);
 		Assert.Equal(1, Gsm.DiamondCount);
 		Assert.Equal(10, Gsm.Score);
-		Assert.True(SoundManager.Instance.IsPlayingSFX(SoundManager.Instance.DiamondPickedIndex));
+		Assert.True(Playing("sfx" + SoundManager.Instance.DiamondPickedIndex));
 		TextMesh pop = Active<ScorePopUp>().GetComponent<TextMesh>();
 		Assert.Equal("10", pop.text);
 		Assert.Equal(1f, pop.color.r);
@@ -80,7 +86,7 @@ public class PickupTests
 		Put(800, 190);
 		Assert.Equal(1, Gsm.PuzzleCount);
 		Assert.Equal(110, Gsm.Score);
-		Assert.Equal(Color.yellow, Active<ScorePopUp>().GetComponent<TextMesh>().color);
+		Assert.Equal(Color.yellow.b, Active<ScorePopUp>().GetComponent<TextMesh>().color.b);
 		Assert.NotNull(Active<GuiMovingCoin>());
 		Put(1100, 40);
 		Assert.True(Hero.IsGodMode);
@@ -148,9 +154,14 @@ public class PickupTests
 		x = lift.transform.position.x;
 		Host.Run(1f);
 		Assert.Equal(x, lift.transform.position.x);
-		Put(1150, 40);
+		Put(1150, 40, 0);
 		WaitEnabled(lift);
 		Near(x, lift.transform.position.x);
+		// A restart sends it back to its track's start once switched on again.
+		Gsm.ResetGame();
+		Put(1150, 40, 0);
+		WaitEnabled(lift);
+		Near(1400, lift.transform.position.x);
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -40,6 +40,11 @@ public static class Level
 		gsm.LevelDataObject = data;
 		gsm.LevelId = levelId;
 		gsm.ScorePopUpPool = pool(Make.Add<ScorePopUp>(Host.AsPrefab(Make.Obj("ScorePopUp"))), rt, 8);
+		// The score pop-up shows its text in front, in the colours of ScorePopUpColor.
+		GameObject pop = gsm.ScorePopUpPool.FishPrefab.gameObject;
+		Make.Add<MeshRenderer>(pop);
+		Make.Add<TextMesh>(pop);
+		((ScorePopUp)gsm.ScorePopUpPool.FishPrefab).ColorsArr = new[] { Color.white, new Color(0.3f, 1f, 0.3f), new Color(1f, 0.3f, 0.3f), new Color(0.3f, 0.6f, 1f), Color.yellow };
 		gsm.DragonFireBallCavePool = pool(fireBall("CaveFireBall"), rt, 3);
 		gsm.DragonFireBallIcePool = pool(fireBall("IceFireBall"), rt, 3);
 		gsm.HitParticle = particle("HitParticle", rt);
@@ -75,6 +80,11 @@ public static class Level
 		Platform(rt, "Ground1", -600, 1400, 0);
 		Platform(rt, "Ground2", 1600, 4200, 0);
 		Platform(rt, "Ledge", 700, 900, 150);
+		// Coins fly in the game camera's space to the score (top right) or the top middle (puzzle).
+		GameObject coin = Host.AsPrefab(Make.Obj("GuiCoin"));
+		Make.Add<MeshFilter>(coin);
+		Make.Add<Effect>(coin);
+		gsm.GuiMovingCoinPool = pool(Make.Add<GuiMovingCoin>(coin), cam.transform, 4);
 		return root;
 	}
 

@@ -4,14 +4,14 @@ using UnityEngine;
 /// Level "13" (ice): Level.Build's level with its pickups and moving parts. From the start
 /// rightwards: a tutorial sign (enabler x 150..350, board above it), diamonds (x 400, 470), a heart
 /// (x 600), a puzzle piece over the ledge (x 800), a back-scene fish place holder (x 900, high), a
-/// god mode star (x 1100), an elevator across the hole (x 1300 to 1700, top 60), a synced elevator
+/// god mode star (x 1100), an elevator across the hole (x 1350 to 1750, top 60), a synced elevator
 /// going up (x 2000, top 0 to 300), a falling platform (x 2400..2600, top 150) and a share-scene fish
 /// place holder (x 2800). Picked diamonds and puzzles fly to the GUI as coins.
 /// </summary>
 public static class Pickups
 {
 	public const string Scene = "13";
-	static readonly Color Green = new Color(0.3f, 1f, 0.3f), Red = new Color(1f, 0.3f, 0.3f), Blue = new Color(0.3f, 0.6f, 1f);
+	static readonly Color Red = new Color(1f, 0.3f, 0.3f), Blue = new Color(0.3f, 0.6f, 1f);
 
 	public static void Register()
 	{
@@ -24,20 +24,6 @@ public static class Pickups
 		Transform rt = root.transform;
 		GameSceneManager gsm = root.GetComponentInChildren<GameSceneManager>();
 
-		// The level's score pop-up prefab gets its text and colours.
-		GameObject pop = gsm.ScorePopUpPool.FishPrefab.gameObject;
-		Make.Add<MeshRenderer>(pop);
-		Make.Add<TextMesh>(pop);
-		((ScorePopUp)gsm.ScorePopUpPool.FishPrefab).ColorsArr = new[] { Color.white, Green, Red, Blue, Color.yellow };
-
-		// Coins fly in the game camera's space to the score (top right) or the top middle (puzzle).
-		GameObject coin = Host.AsPrefab(Make.Obj("GuiCoin"));
-		Make.Add<MeshFilter>(coin);
-		Make.Add<Effect>(coin);
-		Pool coins = Make.Add<Pool>(Make.Obj("GuiCoinPool", gsm.GameCameraTransform));
-		coins.FishPrefab = Make.Add<GuiMovingCoin>(coin);
-		coins.MaxObject = 4;
-		gsm.GuiMovingCoinPool = coins;
 		gsm.GuiDiamondOffset = new Vector3(200, 280, 100);
 		gsm.GuiPuzzleOffset = new Vector3(0, 280, 100);
 
@@ -66,7 +52,7 @@ public static class Pickups
 		star.PickUpColor = Color.white;
 		star.MyParticle = particle(s);
 
-		elevator(rt, "Lift", 1300, 50, 1700, 50, false);
+		elevator(rt, "Lift", 1350, 50, 1750, 50, false);
 		elevator(rt, "SyncLift", 2000, -10, 2000, 290, true);
 		fallingPlatform(rt, 2500, 150);
 
@@ -85,7 +71,7 @@ public static class Pickups
 
 	static ParticleSystem particle(GameObject go)
 	{
-		return Make.Add<ParticleSystem>(Make.Obj(go.name + "Particle", go.transform));
+		return Make.Add<ParticleSystem>(Make.Obj(go.name + "Particle", go.transform.parent));
 	}
 
 	/// <summary>The sign (text) and its board wait above x; the enabler box around x on the
