@@ -96,10 +96,12 @@ public class GameSceneManager : PauseableObject
 		}
 	}
 
+	// The first start takes the restart's path, so waits scheduled in Start are dropped before
+	// LevelStarted schedules them again.
 	private IEnumerator iStartLevel()
 	{
 		yield return null;
-		startLevel();
+		ResetGame();
 	}
 
 	void Update()

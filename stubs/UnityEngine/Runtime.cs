@@ -292,8 +292,9 @@ namespace UnityEngine
 	}
 	public enum WrapMode { Once, Loop }
 
-	/// <summary>Legacy animation: named states of a length whose time runs by speed while playing.</summary>
-	public class Animation : Behaviour
+	/// <summary>Legacy animation: named states of a length whose time runs by speed while playing;
+	/// stopping or reaching the end of a play-once clip rewinds it.</summary>
+	public class Animation : MonoBehaviour
 	{
 		readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
 		public AnimationState this[string name] { get { AnimationState s; return _states.TryGetValue(name, out s) ? s : null; } }
@@ -311,7 +312,7 @@ namespace UnityEngine
 			s.enabled = true;
 			return true;
 		}
-		public void Stop() { foreach (var s in _states.Values) s.enabled = false; }
+		public void Stop() { foreach (var s in _states.Values) { s.enabled = false; s.time = 0; } }
 		public void Rewind() { foreach (var s in _states.Values) s.time = 0; }
 		public void Sample() {}
 
@@ -321,7 +322,7 @@ namespace UnityEngine
 				if (s.enabled)
 				{
 					s.time += Time.deltaTime * s.speed;
-					if (s.wrapMode == WrapMode.Once && s.time >= s.length) { s.time = s.length; s.enabled = false; }
+					if (s.wrapMode == WrapMode.Once && s.time >= s.length) { s.time = 0; s.enabled = false; }
 				}
 		}
 	}
