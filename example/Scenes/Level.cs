@@ -171,13 +171,7 @@ public static class Level
 
 	static GameObject button(Transform parent, string name, int id, int secondId, float size, float x = 0, float y = 0)
 	{
-		GameObject go = Make.Obj(name + "Button", parent, x, y);
-		go.layer = Make.UILayer;
-		Make.Box(go, size, size);
-		UI_Button b = Make.Add<UI_Button>(go);
-		b.Id = id;
-		b.SecondId = secondId;
-		return go;
+		return Make.UI<UI_Button>(name + "Button", parent, x, y, id, secondId, size, size).gameObject;
 	}
 
 	static Transform menu(Transform parent, string name, FadeGroups groupIn, FadeGroups groupOut)

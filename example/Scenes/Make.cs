@@ -28,6 +28,18 @@ public static class Make
 		return box;
 	}
 
+	/// <summary>A UI object of layer 5 with a trigger box collider, as the InputManager raycasts them.</summary>
+	public static T UI<T>(string name, Transform parent, float x, float y, int id, int second, float w, float h) where T : UI_BaseClass
+	{
+		GameObject go = Obj(name, parent, x, y);
+		go.layer = UILayer;
+		Box(go, w, h);
+		T b = go.AddComponent<T>();
+		b.Id = id;
+		b.SecondId = second;
+		return b;
+	}
+
 	/// <summary>A sprite with the named animations, each given as name, frame count, frame rate, loop.</summary>
 	public static T Sprite<T>(GameObject go, params object[] anims) where T : SpriteBase
 	{

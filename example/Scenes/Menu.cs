@@ -137,7 +137,7 @@ public static class Menu
 		Transform editor = panel("ControlEditor", r, FadeGroups.controlEditorIn, FadeGroups.controlEditorOut);
 		btn("Save", editor, -150, 120, 17, 0, 160);
 		btn("Defaults", editor, 150, 120, 18, 0, 160);
-		m.ControlsVisibilitySlider = ui<UI_Slider>("Slider", editor, -200, 0, 22, 0, 60, 60);
+		m.ControlsVisibilitySlider = Make.UI<UI_Slider>("Slider", editor, -200, 0, 22, 0, 60, 60);
 		m.ControlsVisibilitySlider.StartTransform = Make.Obj("SliderStart", editor, -200, 0).transform;
 		m.ControlsVisibilitySlider.EndTransform = Make.Obj("SliderEnd", editor, 200, 0).transform;
 		string[] controls = { "Left", "Right", "Shoot", "Jump" };
@@ -181,19 +181,7 @@ public static class Menu
 
 	static GameObject btn(string name, Transform parent, float x, float y, int id, int second = 0, float w = 100, float h = 80)
 	{
-		return ui<UI_Button>(name, parent, x, y, id, second, w, h).gameObject;
-	}
-
-	/// <summary>A UI object of layer 5 with a trigger box collider, as the InputManager raycasts them.</summary>
-	static T ui<T>(string name, Transform parent, float x, float y, int id, int second, float w, float h) where T : UI_BaseClass
-	{
-		GameObject go = Make.Obj(name, parent, x, y);
-		go.layer = Make.UILayer;
-		Make.Box(go, w, h);
-		T b = Make.Add<T>(go);
-		b.Id = id;
-		b.SecondId = second;
-		return b;
+		return Make.UI<UI_Button>(name, parent, x, y, id, second, w, h).gameObject;
 	}
 
 	/// <summary>The art of a scroller item: a sprite child whose Effect shakes it while the item stays in place.</summary>
@@ -247,7 +235,7 @@ public static class Menu
 	/// <summary>An ItemScroller at the panel's centre whose items are spaced along x.</summary>
 	static ItemScroller scroller(string name, Transform parent, int id, int second, Transform[] items, float spacing)
 	{
-		ItemScroller s = ui<ItemScroller>(name, parent, 0, 0, id, second, 900, 400);
+		ItemScroller s = Make.UI<ItemScroller>(name, parent, 0, 0, id, second, 900, 400);
 		s.MoveSpeedDecAcc = 8000;
 		s.MinSpeed = 400;
 		s.ScrollObject = Make.Obj("Items", s.transform).transform;
