@@ -116,11 +116,6 @@ public class SpriteBase : SpriteRoot
 		paused = true;
 	}
 
-	public void UnpauseAnim()
-	{
-		paused = false;
-	}
-
 	public void SetCurFrame(int f)
 	{
 		told = true;

@@ -79,10 +79,6 @@ namespace UnityEngine
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
-		public static Vector3 Cross(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		}
 		// Unsigned angle in degrees, 0..180.
 		public static float Angle(Vector3 from, Vector3 to)
 		{
@@ -311,8 +307,6 @@ namespace UnityEngine
 	{
 		static System.Random _rng = new System.Random();
 
-		public static void InitState(int seed) { _rng = new System.Random(seed); }
-
 		// 0..1, both ends included.
 		public static float value { get { return _rng.Next(0x1000001) / (float)0x1000000; } }
 
@@ -340,19 +334,13 @@ namespace UnityEngine
 		public Vector3 center { get { return _center; } set { _center = value; } }
 		public Vector3 extents { get { return _extents; } set { _extents = value; } }
 		public Vector3 size { get { return _extents * 2f; } set { _extents = value * 0.5f; } }
-		public Vector3 min { get { return _center - _extents; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return _center + _extents; } set { SetMinMax(min, value); } }
+		public Vector3 min { get { return _center - _extents; } }
+		public Vector3 max { get { return _center + _extents; } }
 
 		public void SetMinMax(Vector3 min, Vector3 max)
 		{
 			_extents = (max - min) * 0.5f;
 			_center = min + _extents;
-		}
-
-		public bool Contains(Vector3 p)
-		{
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
 		}
 
 		public bool Intersects(Bounds o)
@@ -367,11 +355,6 @@ namespace UnityEngine
 			SetMinMax(
 				new Vector3(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y), Math.Min(lo.z, p.z)),
 				new Vector3(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y), Math.Max(hi.z, p.z)));
-		}
-		public void Encapsulate(Bounds b)
-		{
-			Encapsulate(b.min);
-			Encapsulate(b.max);
 		}
 
 		public bool Equals(Bounds o) { return _center.Equals(o._center) && _extents.Equals(o._extents); }
@@ -389,7 +372,6 @@ namespace UnityEngine
 		public Vector3 origin { get { return _origin; } set { _origin = value; } }
 		public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
 
-		public Vector3 GetPoint(float distance) { return _origin + _direction * distance; }
 
 		public override string ToString() { return "Origin: " + _origin + ", Dir: " + _direction; }
 	}

@@ -76,8 +76,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class Rigidbody : Component {}
-
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);

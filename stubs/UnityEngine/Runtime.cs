@@ -95,15 +95,8 @@ namespace UnityEngine
 			string v;
 			return _values.TryGetValue(key, out v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
 		}
-		public static string GetString(string key, string defaultValue = "")
-		{
-			string v;
-			return _values.TryGetValue(key, out v) ? v : defaultValue;
-		}
-		public static bool HasKey(string key) { return _values.ContainsKey(key); }
 		public static void SetInt(string key, int value) { set(key, value.ToString(CultureInfo.InvariantCulture)); }
 		public static void SetFloat(string key, float value) { set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-		public static void SetString(string key, string value) { set(key, value); }
 		public static void DeleteAll() { _values.Clear(); Save(); }
 
 		static void set(string key, string value)
