@@ -19,13 +19,7 @@ public class BossTests
 
 	static void Load(string scene, int maxLife)
 	{
-		Host.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
-		Menu.Register();
-		Level.Register();
-		Bosses.Register();
-		Host.LoadScene(scene);
+		TestWorld.Scene(scene, Menu.Register, Level.Register, Bosses.Register);
 		if (scene == Bosses.WitchLevel) Witch.MaxLife = maxLife;
 		else Worm.MaxLife = maxLife;
 		Hero.collider.enabled = false;

@@ -10,12 +10,7 @@ public class EnemyTests
 
     static void Load()
     {
-        Host.Reset();
-        PlayerPrefs.FilePath = null;
-        PlayerPrefs.DeleteAll();
-        Menu.Register();
-        Enemies.Register();
-        Host.LoadScene(Enemies.Scene);
+        TestWorld.Scene(Enemies.Scene, Menu.Register, Enemies.Register);
         Host.Run(0.5f);
     }
 

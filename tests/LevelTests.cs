@@ -9,13 +9,8 @@ public class LevelTests
 
 	static void Load(string scene = "1")
 	{
-		Host.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
 		PortalManager.IsFullVersion = true;
-		Menu.Register();
-		Level.Register();
-		Host.LoadScene(scene);
+		TestWorld.Scene(scene, Menu.Register, Level.Register);
 		Host.Run(0.5f);
 	}
 

@@ -27,17 +27,7 @@ public class MenuTests : IDisposable
 	/// <summary>A fresh world and prefs, the menu and story scenes registered, the scene loaded.</summary>
 	public static void Begin(string scene, Action prefs = null)
 	{
-		// Destroyed for real first: Host.Reset leaves the components of the old objects alive to
-		// checks such as MainManager's !ShareScene.Instance.
-		foreach (GameObject go in Host.Objects.ToArray()) UnityEngine.Object.Destroy(go);
-		Host.Step();
-		Host.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
-		if (prefs != null) prefs();
-		Menu.Register();
-		Story.Register();
-		Host.LoadScene(scene);
+		TestWorld.Scene(scene, prefs ?? (() => {}), Menu.Register, Story.Register);
 	}
 
 	/// <summary>The main menu as it loads on the way back from a level whose results set flags.</summary>

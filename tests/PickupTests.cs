@@ -8,12 +8,7 @@ public class PickupTests
 
 	static void Load()
 	{
-		Host.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
-		Menu.Register();
-		Pickups.Register();
-		Host.LoadScene(Pickups.Scene);
+		TestWorld.Scene(Pickups.Scene, Menu.Register, Pickups.Register);
 		Host.Run(0.5f);
 	}
 

@@ -16,6 +16,16 @@ public static class TestWorld
 		Host.LoadScene("Test");
 	}
 
+	/// <summary>Clears the world and the prefs, registers the example's scenes given and loads one.</summary>
+	public static void Scene(string scene, params Action[] register)
+	{
+		Host.Reset();
+		PlayerPrefs.FilePath = null;
+		PlayerPrefs.DeleteAll();
+		foreach (Action r in register) r();
+		Host.LoadScene(scene);
+	}
+
 	/// <summary>A scene with the persistent managers of example/Scenes/Managers.cs, plus what more builds.</summary>
 	public static void Managers(Action more = null)
 	{
