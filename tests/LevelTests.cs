@@ -274,6 +274,29 @@ public class LevelTests
 		Assert.Empty(Host.Exceptions);
 	}
 
+	[Fact]
+	public void WaitsWorkAgainAfterLeavingALevelPausedWithAWaitPending()
+	{
+		PortalManager.IsFullVersion = true;
+		TestWorld.Scene(Pickups.Scene, Menu.Register, Pickups.Register);
+		Host.Run(0.5f);
+		StartRun();
+		Put(2500, 200);
+		Tap(7, 0);
+		Host.Run(0.5f);
+		Tap(6, 4);
+		Host.Run(1f);
+		MainManager.Instance.LoadScene(Pickups.Scene);
+		Host.Run(1f);
+		StartRun();
+		FallingPlatform fp = null;
+		foreach (GameObject go in Host.Objects) if (go.GetComponent<FallingPlatform>()) fp = go.GetComponent<FallingPlatform>();
+		Put(2500, 200);
+		Host.Run(1.5f);
+		Assert.False(fp.gameObject.active);
+		Assert.Empty(Host.Exceptions);
+	}
+
 	static void Win(float time, int score, bool puzzle = false)
 	{
 		StartRun();

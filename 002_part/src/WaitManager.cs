@@ -60,6 +60,11 @@ public class WaitManager : PauseableObject {
         }
     }
     
+    public override void OnPauseResume (bool e) {
+        // Comes back on at resume only while a wait is pending (ResetGame may have dropped them all).
+        base.OnPauseResume (e && _firstIndex >= 0);
+    }
+    
     /// <summary>
     /// This method for use this class 
     /// </summary>
