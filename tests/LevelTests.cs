@@ -35,23 +35,30 @@ public class LevelTests
 		Host.Run(0.1f);
 	}
 
-	/// <summary>A mouse tap on the button with these ids that is on screen.</summary>
-	static void Tap(int id, int secondId)
+	/// <summary>Whether an active button with these ids is on screen, and where.</summary>
+	static bool OnScreen(int id, int secondId, out Vector3 p)
 	{
 		foreach (GameObject go in Host.Objects)
 		{
 			UI_Button b = go.GetComponent<UI_Button>();
 			if (!go.active || !b || b.Id != id || b.SecondId != secondId) continue;
-			Vector3 p = Camera.main.WorldToScreenPoint(b.collider.bounds.center);
-			if (p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height) continue;
-			Input.SetMousePosition(new Vector3(p.x, p.y));
-			Input.SetKey("Mouse0", true);
-			Host.Step();
-			Input.SetKey("Mouse0", false);
-			Host.Step();
-			return;
+			p = Camera.main.WorldToScreenPoint(b.collider.bounds.center);
+			if (p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height) return true;
 		}
-		Assert.Fail("no button on screen " + id + "/" + secondId);
+		p = Vector3.zero;
+		return false;
+	}
+
+	/// <summary>A mouse tap on the button with these ids that is on screen.</summary>
+	static void Tap(int id, int secondId)
+	{
+		Vector3 p;
+		Assert.True(OnScreen(id, secondId, out p), "no button on screen " + id + "/" + secondId);
+		Input.SetMousePosition(new Vector3(p.x, p.y));
+		Input.SetKey("Mouse0", true);
+		Host.Step();
+		Input.SetKey("Mouse0", false);
+		Host.Step();
 	}
 
 	static void Near(float expected, float actual, float tolerance = 2)
@@ -355,6 +362,20 @@ public class LevelTests
 		MainManager.Instance.SetLevelTime(1, 100);
 		Win(10, 100);
 		Assert.InRange(MainManager.Instance.GetLevelTime(1), 10, 10.2f);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void LeavingALevelByItsMenusTakesThemAway()
+	{
+		Load();
+		Win(10, 0);
+		Host.Run(2f);
+		Tap(6, 7);
+		Host.Run(1.5f);
+		Assert.Equal("MainMenu", Host.LoadedLevelName);
+		Vector3 p;
+		Assert.False(OnScreen(6, 9, out p));
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -41,6 +41,8 @@ public class LevelGUI : MonoBehaviour
 		if (active && EffectsCross) EffectsCross.SetActiveRecursively(SoundManager.Instance.SFX_SENVolume == 0);
 		if (active && MusicCross) MusicCross.SetActiveRecursively(SoundManager.Instance.MusicVolume == 0);
 		SetPlayButtonsState(false, active);
+		// Leaving a level takes its pause, game-over and win menus out with it.
+		if (!active) FadeManager.Instance.Fade(FadeGroups.pauseMenuOut, FadeGroups.gameOverMenuOut, FadeGroups.winMenuOut);
 	}
 
 	/// <summary>
