@@ -45,14 +45,23 @@ public class ServicesTests
 		Assert.Equal(0, EasyAnalytics.Sent.Count(s => s.Contains("IAP_cancelled")));
 		Assert.False(PurchaseManager.Instance.GunUnlocked);
 		Assert.False(PurchaseManager.Instance.AllLevelsUnlocked);
+		Assert.False(MainManager.Instance.IsLevelUnlocked(2));
+		Assert.Empty(Host.Exceptions);
+	}
 
-		// A paid answer, which only a test can ask for, raises nothing the game reacts to.
+	[Fact]
+	public void APaidPurchaseUnlocksTheGunOrAllLevels()
+	{
+		StartManagers();
 		StoreService.AnswerPaid = true;
-		PurchaseManager.Instance.PurchaseItem(PurchaseItems.ava_unlockgun_iap);
-		Assert.Equal(1, count("store IAP_failed guns_unlock"));
-		Assert.False(PurchaseManager.Instance.GunUnlocked);
-		Assert.False(PurchaseManager.Instance.AllLevelsUnlocked);
-		Assert.Equal(0f, progress(AchievementsList.ava_unlockgun));
+		press(25, 0, MouseOrTouchType.TouchOrMouseDown);
+		Assert.True(PurchaseManager.Instance.GunUnlocked);
+		Assert.Equal(100f, progress(AchievementsList.ava_unlockgun));
+		Assert.False(MainManager.Instance.IsLevelUnlocked(2));
+		press(30, 0, MouseOrTouchType.DetouchOrMouseUp);
+		Assert.True(PurchaseManager.Instance.AllLevelsUnlocked);
+		Assert.True(MainManager.Instance.IsLevelUnlocked(2));
+		Assert.Equal(0, EasyAnalytics.Sent.Count(s => s.Contains("IAP_failed")));
 		Assert.Empty(Host.Exceptions);
 	}
 

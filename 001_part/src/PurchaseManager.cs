@@ -40,12 +40,14 @@ public class PurchaseManager : MonoBehaviour {
     {
         StoreService.PurchaseCancelled += purchaseCancelled;
         StoreService.PurchaseFailed += purchaseFailed;
+        StoreService.PurchaseSucceeded += purchaseSucceeded;
     }
 
     void OnDestroy()
     {
         StoreService.PurchaseCancelled -= purchaseCancelled;
         StoreService.PurchaseFailed -= purchaseFailed;
+        StoreService.PurchaseSucceeded -= purchaseSucceeded;
     }
 
     /// <summary>
@@ -66,6 +68,20 @@ public class PurchaseManager : MonoBehaviour {
             EasyAnalytics.Instance.sendEventWith("store", "IAP_failed", "all_levels_unlock");
         else if (_curItem == PurchaseItems.ava_unlockgun_iap)
             EasyAnalytics.Instance.sendEventWith("store", "IAP_failed", "guns_unlock");
+    }
+
+    /// <summary>
+    /// A paid answer unlocks the item asked for: the gun, or all levels.
+    /// </summary>
+    void purchaseSucceeded(string productId)
+    {
+        if (_curItem == PurchaseItems.ava_unlockgun_iap)
+            GunUnlocked = true;
+        else if (_curItem == PurchaseItems.ava_unlockalllevels_iap)
+        {
+            AllLevelsUnlocked = true;
+            MainManager.Instance.UnlockAllLevels();
+        }
     }
 
     public void PurchaseItem(PurchaseItems item)

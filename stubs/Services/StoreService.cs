@@ -2,18 +2,21 @@
 using System;
 using UnityEngine;
 
-// Takes no payment: every purchase request ends with PurchaseFailed. Only a test may set AnswerPaid;
-// the paid answer then raises nothing, so nothing is unlocked by it.
+// Takes no payment: every purchase request ends with PurchaseFailed. Only a test may set AnswerPaid,
+// which raises PurchaseSucceeded with the product id instead.
 public static class StoreService
 {
 	public static event Action<string> PurchaseCancelled;
 	public static event Action<string> PurchaseFailed;
+	public static event Action<string> PurchaseSucceeded;
 	public static bool AnswerPaid;
 
 	public static void Purchase(string productId)
 	{
 		Debug.Log("[Store] purchase " + productId + (AnswerPaid ? ": paid" : ": not paid"));
-		if (!AnswerPaid && PurchaseFailed != null)
+		if (AnswerPaid && PurchaseSucceeded != null)
+			PurchaseSucceeded(productId);
+		else if (!AnswerPaid && PurchaseFailed != null)
 			PurchaseFailed("no payment in this build");
 	}
 
@@ -22,6 +25,7 @@ public static class StoreService
 	{
 		PurchaseCancelled = null;
 		PurchaseFailed = null;
+		PurchaseSucceeded = null;
 		AnswerPaid = false;
 	}
 }
