@@ -36,6 +36,8 @@ public class CameraController : MonoBehaviour
 	void Start()
 	{
 		CoreManager.Instance.OnGameStateEvent += onGameState;
+		// Sounds are panned and faded from here, the listener.
+		SoundManager.Instance.AudioListenerTransform = _transform;
 	}
 
 	void OnDestroy()

@@ -58,7 +58,6 @@ public static class Managers
 		sound.BonusPickedIndex = 5;
 		sound.HearthPickedIndex = 6;
 		sound.PlatformCrackIndex = 7;
-		sound.AudioListenerTransform = GUICamera.transform;
 	}
 
 	static void buildMainManager()

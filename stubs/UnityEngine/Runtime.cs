@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's runtime services (time, input, prefs, log, application, screen,
 // camera, audio, renderers, particles, legacy animation), written for this project. No rendering
-// or sound output: each keeps the state the scripts read.
+// or sound output: each keeps the state the scripts read; audio sources print their plays and
+// stops.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -217,9 +218,14 @@ namespace UnityEngine
 		{
 			_playing = true;
 			_end = Time.time + (clip ? clip.length : 0) / Mathf.Max(Mathf.Abs(_pitch), 1e-3f);
+			print("Play");
 		}
-		public void Stop() { _playing = false; }
+		public void Stop() { if (isPlaying) print("Stop"); _playing = false; }
 		public void Pause() { _playing = false; }
+		void print(string call)
+		{
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "[Audio] {0} {1} volume {2:0.##} pan {3:0.##}{4}", call, clip ? clip.name : "-", volume, pan, loop ? " loop" : ""));
+		}
 	}
 
 	public class Material : Object
