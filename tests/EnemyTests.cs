@@ -231,6 +231,21 @@ public class EnemyTests
     }
 
     [Fact]
+    public void DragonShotWhileAttackingSpitsNoFireBall()
+    {
+        Load();
+        Dragon dragon = Find<Dragon>("StandingDragon");
+        Put(2800, 0);
+        for (int i = 0; i < 180 && dragon.GetComponent<PackedSprite>().CurAnimIndex != 1; i++) Host.Step();
+        Assert.False(Hit(dragon, 0, true));
+        Host.Run(1);
+        Assert.True(dragon.IsDead);
+        foreach (DragonFireBall b in GameSceneManager.Instance.DragonFireBallCavePool.GetComponentsInChildren<DragonFireBall>())
+            Assert.True(b.Free);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void WalkingDragonTurnsAtThePlatformEnd()
     {
         Load();

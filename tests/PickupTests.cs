@@ -113,6 +113,18 @@ public class PickupTests
 		Assert.Empty(Host.Exceptions);
 	}
 
+	[Fact]
+	public void PickedHeartFliesToTheHearts()
+	{
+		Load();
+		Hero.UpdateHeart(false, Vector3.zero);
+		Put(600, 40);
+		Transform coin = Active<GuiMovingCoin>().transform;
+		Host.Run(1f);
+		Assert.Equal(new Vector3(-420, 280, 100), coin.localPosition);
+		Assert.Empty(Host.Exceptions);
+	}
+
 	/// <summary>Lift y above its start for GameTime t: 8 s cycle of 300 up and down, 1 s ramps at the ends.</summary>
 	static float SyncLiftY(float t)
 	{

@@ -114,6 +114,8 @@ public class Enemy : PauseableObject
         float jump = jumpDie ? 0 : GameSceneManager.Instance.G * DieJumpTime;
         _speed = new Vector3( otherPos.x > _transform.position.x ? -jump / 2 : jump / 2, jump, 0 );
         _spr.SetSize( _spr.width, -Mathf.Abs( _spr.height ) );
+        // Death ends what the animation drives, such as the dragon's attack.
+        _spr.PauseAnim();
     }
 
     /// <summary>

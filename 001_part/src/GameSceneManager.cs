@@ -24,7 +24,7 @@ public class GameSceneManager : PauseableObject
 	public int LevelId;
 	public Pool ScorePopUpPool, DragonFireBallCavePool, DragonFireBallIcePool;
 	public ParticleSystem HitParticle, PickUpParticle, PortParticle, StoneDustParticle;
-	// GuiMovingCoin pool under the game camera: picked diamonds and puzzles fly in its space from
+	// GuiMovingCoin pool under the game camera: picked diamonds, puzzles and hearts fly in its space from
 	// where they were to the GUI's place for them (offsets from the game camera).
 	public Pool GuiMovingCoinPool;
 	public Vector3 GuiDiamondOffset, GuiPuzzleOffset;
@@ -132,7 +132,7 @@ public class GameSceneManager : PauseableObject
 		if (got) flyToGUI(offset, GuiPuzzleOffset);
 	}
 
-	private void flyToGUI(Vector3 from, Vector3 to)
+	public void flyToGUI(Vector3 from, Vector3 to)
 	{
 		if (GuiMovingCoinPool) GuiMovingCoinPool.Ready(from, to, GuiCoinDuration);
 	}

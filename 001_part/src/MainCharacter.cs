@@ -277,6 +277,8 @@ public class MainCharacter : PauseableObject
 		if (_dead || !add && _hearts <= 0) return false;
 		_hearts = add ? Mathf.Min(_hearts + 1, MaxHearts) : _hearts - 1;
 		LevelGUI.Instance.UpdateHearts(_hearts);
+		// The hearts display's place from the GUI camera is its place from the game camera too.
+		if (add) GameSceneManager.Instance.flyToGUI(offset, LevelGUI.Instance.HeartsArr[_hearts - 1].transform.position - Camera.main.transform.position);
 		return true;
 	}
 
