@@ -59,8 +59,9 @@ public static class Program
 				mouse(new Vector3(num(w[1]), num(w[2])), w[0] != "release");
 				return true;
 			case "tap": case "down": case "up":
-				Vector3? p = uiPoint(int.Parse(w[1]), int.Parse(w[2]));
-				if (p == null) { Console.WriteLine("[Example] no active UI object " + w[1] + " " + w[2]); return true; }
+				bool found = false;
+				Vector3? p = uiPoint(int.Parse(w[1]), int.Parse(w[2]), ref found);
+				if (p == null) { Console.WriteLine((found ? "[Example] UI object " : "[Example] no active UI object ") + w[1] + " " + w[2] + (found ? " is not on screen" : "")); return true; }
 				if (w[0] != "up") mouse(p.Value, true);
 				if (w[0] == "tap") { mouse(p.Value, true); mouse(p.Value, true); }
 				if (w[0] != "down") { mouse(p.Value, false); Host.Step(); }
@@ -109,8 +110,9 @@ public static class Program
 		Host.Step();
 	}
 
-	/// <summary>Screen point of the centre of the active UI object with these ids, seen by the main camera.</summary>
-	static Vector3? uiPoint(int id, int secondId)
+	/// <summary>Screen point of the centre of the active UI object with these ids, seen by the main camera,
+	/// if it is on screen; found tells whether there is such an object at all.</summary>
+	static Vector3? uiPoint(int id, int secondId, ref bool found)
 	{
 		Camera cam = Camera.main;
 		if (!cam) return null;
@@ -119,9 +121,10 @@ public static class Program
 			UI_BaseClass ui = go.GetComponent<UI_BaseClass>();
 			if (ui && shown(go) && ui.Id == id && ui.SecondId == secondId)
 			{
+				found = true;
 				Collider c = ui.collider;
 				Vector3 s = cam.WorldToScreenPoint(c ? c.bounds.center : go.transform.position);
-				return new Vector3(s.x, s.y);
+				if (s.x >= 0 && s.y >= 0 && s.x <= Screen.width && s.y <= Screen.height) return new Vector3(s.x, s.y);
 			}
 		}
 		return null;

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The boss levels of example/Scenes/Bosses.cs: the witch ("11"), the worm ("23"), and
-/// EmperorHitObject on its own. The hero's box is off unless a test wants contacts.</summary>
+/// the emperor of the enemy level ("12"). The hero's box is off unless a test wants contacts.</summary>
 public class BossTests
 {
 	static WitchBoss Witch { get { return WitchScene.Instance.MyWitchBoss; } }
@@ -248,27 +248,17 @@ public class BossTests
 	}
 
 	[Fact]
-	public void EmperorHitObjectHurtsOnAnyContactAndIsInactiveWhileTheBossIsHurtOrDead()
+	public void TheEmperorInTheEnemyLevelHurtsOnAnyContactAndIsInactiveWhileHurtOrDead()
 	{
-		Host.Reset();
-		PlayerPrefs.FilePath = null;
-		PlayerPrefs.DeleteAll();
+		TestWorld.Scene(Enemies.Scene, Menu.Register, Enemies.Register);
+		Host.Run(0.5f);
 		EmperorBoss boss = null;
-		Host.RegisterScene("Emperor", () =>
-		{
-			Managers.Build();
-			GameObject go = Make.Obj("Emperor");
-			Make.Box(go, 100, 100);
-			boss = Make.Add<EmperorBoss>(go);
-			boss.MaxLife = 2;
-			boss.HurtDuration = 1;
-			Make.Add<EmperorHitObject>(go);
-		});
-		Host.LoadScene("Emperor");
-		Host.Step();
+		foreach (GameObject go in Host.Objects) boss = boss ?? go.GetComponent<EmperorBoss>();
+		Hero.transform.position = boss.transform.position + new Vector3(0, 60, 0);
+		Host.Run(0.1f);
+		Assert.Equal(2, Hero.Hearts);
 		EmperorHitObject hit = boss.GetComponent<EmperorHitObject>();
 		Assert.True(hit.IsActive);
-		Assert.True(hit.OnMainCharacterHit(new Vector3(0, 100, 0), new Bounds(new Vector3(0, 100, 0), Vector3.one * 50), 10));
 		boss.OnHit();
 		Assert.True(boss.IsHurt && !hit.IsActive);
 		Host.Run(1.1f);

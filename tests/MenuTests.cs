@@ -183,11 +183,22 @@ public class MenuTests : IDisposable
 		float top = -1000;
 		for (int i = 0; i < 25 * 60; i++) { Host.Step(); top = Mathf.Max(top, credits.position.y); }
 		Assert.True(top > 600 && credits.position.y < 600);
+		Assert.Equal(0, credits.position.x);
 		Tap(31, 0, 1.5f);
 		Assert.False(MainMenu.Instance.CreditsScrolling);
 		Assert.Equal(-400, credits.localPosition.y);
 		Assert.Equal(1, MainMenu.Instance.CreditsRendererArr[0].sharedMaterial.color.a);
 		Assert.True(Shown("Main"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TypedTapOnAButtonOffTheScreenIsRefused()
+	{
+		Begin("MainMenu");
+		Host.Run(1.5f);
+		typeof(Program).GetMethod("run", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { new[] { "tap", "30", "0" } });
+		Assert.Contains("UI object 30 0 is not on screen", Log);
 		Assert.Empty(Host.Exceptions);
 	}
 

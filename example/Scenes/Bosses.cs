@@ -37,7 +37,7 @@ public static class Bosses
 		WitchBoss w = Make.Add<WitchBoss>(go);
 		Make.Add<WitchHitObject>(go);
 		Make.Add<WitchScene>(Make.Obj("WitchScene", rt)).MyWitchBoss = w;
-		w.MaxLife = 6;
+		w.MaxLife = 1;
 		w.MoveSpeed = 300;
 		w.HatRotateSpeed = 360;
 		w.HatJumpSpeed = 900;
@@ -98,7 +98,7 @@ public static class Bosses
 		Transform rt = arena(levelId);
 		WormBoss w = Make.Add<WormBoss>(Make.Obj("Worm", rt));
 		Make.Add<WormScene>(Make.Obj("WormScene", rt)).MyWormBoss = w;
-		w.MaxLife = 5;
+		w.MaxLife = 1;
 		w.WormZ = 1;
 		w.PartsTimeOffset = 0.15f;
 		w.StartWaitDuration = 1;

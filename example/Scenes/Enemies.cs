@@ -4,8 +4,9 @@ using UnityEngine;
 /// Level "12" (ice): Level.Build's level with its enemies, each outside the first view. From the
 /// start rightwards: a bobbing bat with a long leg (x 800), fire wood (x 1100) that a bat flying in
 /// from x 1400 burns on, a sleeping bat (x 1250), past the hole a bird with its bomb and the bomb
-/// enabler under it (x 1800), a walking dragon spitting ice fire balls (x 2400) and a standing
-/// dragon spitting cave fire balls (x 3200).
+/// enabler under it (x 1800), a walking dragon spitting ice fire balls (x 2400), the emperor who
+/// hurts on any contact (x 2800), a standing dragon spitting cave fire balls (x 3200) and the flag
+/// (x 3900).
 /// </summary>
 public static class Enemies
 {
@@ -46,6 +47,15 @@ public static class Enemies
         bird(rt, 1800, 300);
         dragon(rt, "WalkingDragon", 2400, 60, BackScnenNames.Ice);
         dragon(rt, "StandingDragon", 3200, 0, BackScnenNames.Cave);
+
+        GameObject emperor = Make.Obj("Emperor", rt, 2800, 40);
+        emperor.tag = "Enemy";
+        Make.Box(emperor, 60, 80);
+        EmperorBoss boss = Make.Add<EmperorBoss>(emperor);
+        boss.MaxLife = 2;
+        boss.HurtDuration = 1;
+        Make.Add<EmperorHitObject>(emperor);
+        Level.Flag(rt, 3900);
     }
 
     static T enemy<T>(Transform rt, string name, float x, float y, float w, float h, params object[] anims) where T : Enemy

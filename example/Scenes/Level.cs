@@ -34,6 +34,8 @@ public static class Level
 		gsm.FarAreaTag = "FarArea"; gsm.CloseAreaTag = "CloseArea"; gsm.PlatformTag = "Platform";
 		gsm.EnemyTag = "Enemy"; gsm.BombTag = "Bomb"; gsm.BlockTag = "Block";
 		gsm.PlatformLayer = 1 << PlatformLayer;
+		gsm.GuiDiamondOffset = new Vector3(200, 280, 100);
+		gsm.GuiPuzzleOffset = new Vector3(0, 280, 100);
 		gsm.G = 2500;
 		gsm.ParticleLayerBack = 10;
 		gsm.ParticleLayerFront = -10;
@@ -98,11 +100,14 @@ public static class Level
 		return go;
 	}
 
-	/// <summary>The example level: the base, a hole at x 1400..1600 with its safe point, an obstacle at
-	/// x 2600, portals at x 2200 and 3200 leading to each other, the flag at x 3900.</summary>
+	/// <summary>The example level: the base, a diamond at x 400, a hole at x 1400..1600 with its safe
+	/// point, an obstacle at x 2600, portals at x 2200 and 3200 leading to each other, a puzzle piece at
+	/// x 3500, the flag at x 3900.</summary>
 	static void buildExample(int levelId)
 	{
 		Transform rt = Build(levelId, (BackScnenNames)(levelId / 12 % 3)).transform;
+		Pickups.AddDiamond(rt, "Diamond", 400, 40);
+		Pickups.AddPuzzle(rt, "PuzzlePiece", 3500, 40);
 		GameObject hole = Make.Obj("Hole", rt, 1500, -150);
 		Make.Box(hole, 200, 100);
 		Make.Add<Hole>(hole).Safe = Make.Obj("Safe", rt, 1300, 100).transform;
@@ -113,7 +118,13 @@ public static class Level
 		Portal a = portal(rt, "PortalA", 2200), b = portal(rt, "PortalB", 3200);
 		a.Destination = b;
 		b.Destination = a;
-		GameObject flag = Make.Obj("Flag", rt, 3900, 100);
+		Flag(rt, 3900);
+	}
+
+	/// <summary>The flag that wins the level when the hero reaches it.</summary>
+	public static void Flag(Transform rt, float x)
+	{
+		GameObject flag = Make.Obj("Flag", rt, x, 100);
 		Make.Box(flag, 40, 200);
 		Make.Add<Flag>(flag).FlagSprite = Make.Sprite<PackedSprite>(Make.Obj("FlagSprite", flag.transform), "Wave", 4, 8f, true);
 	}

@@ -151,15 +151,16 @@ public static class Menu
 			m.ControlButtonsArr[i] = mover(b, 0, -250, FadeGroups.controlEditorIn, FadeGroups.controlEditorOut);
 		}
 
-		// Credits: two texts (text and shadow) scrolling in a loop under one parent.
+		// Credits: two texts (text and shadow) scrolling in a loop under one parent, which stays out of
+		// the sliding panel (MainMenu keeps its start as a world position); they come in by alpha.
 		Transform credits = panel("Credits", r, FadeGroups.CreditsIn, FadeGroups.CreditsOut);
 		btn("Close", credits, 500, 250, 31);
-		m.CreditsParent = Make.Obj("CreditsParent", credits, 0, -400).transform;
+		m.CreditsParent = Make.Obj("CreditsParent", r, 0, -400).transform;
 		m.CreditsRendererArr = new Renderer[2];
 		for (int i = 0; i < 2; i++)
 		{
 			TextMesh t = text(i == 0 ? "CreditsText" : "CreditsShadow", m.CreditsParent, 3 * i, -3 * i);
-			t.text = "AVA'S QUEST\nDESIGN AND CODE\nGALVELIO GAMES\n\n";
+			t.text = "DESIGN, CODE, ART AND SOUND\n\n";
 			m.CreditsRendererArr[i] = t.GetComponent<Renderer>();
 			MatTransparencyFade f = Make.Add<MatTransparencyFade>(t.gameObject);
 			f.TransparencyToDataArr = new[] {

@@ -5,8 +5,8 @@ using UnityEngine;
 /// rightwards: a tutorial sign (enabler x 150..350, board above it), diamonds (x 400, 470), a heart
 /// (x 600), a puzzle piece over the ledge (x 800), a back-scene fish place holder (x 900, high), a
 /// god mode star (x 1100), an elevator across the hole (x 1350 to 1750, top 60), a synced elevator
-/// going up (x 2000, top 0 to 300), a falling platform (x 2400..2600, top 150) and a share-scene fish
-/// place holder (x 2800). Picked diamonds and puzzles fly to the GUI as coins.
+/// going up (x 2000, top 0 to 300), a falling platform (x 2400..2600, top 150), a share-scene fish
+/// place holder (x 2800) and the flag (x 3900). Picked diamonds and puzzles fly to the GUI as coins.
 /// </summary>
 public static class Pickups
 {
@@ -20,33 +20,17 @@ public static class Pickups
 
 	public static void Build(int levelId)
 	{
-		GameObject root = Level.Build(levelId, BackScnenNames.Ice);
-		Transform rt = root.transform;
-		GameSceneManager gsm = root.GetComponentInChildren<GameSceneManager>();
-
-		gsm.GuiDiamondOffset = new Vector3(200, 280, 100);
-		gsm.GuiPuzzleOffset = new Vector3(0, 280, 100);
+		Transform rt = Level.Build(levelId, BackScnenNames.Ice).transform;
 
 		tutorial(rt, 250);
 
-		for (int i = 0; i < 2; i++)
-		{
-			GameObject d = pickup(rt, "Diamond" + i, 400 + 70 * i, 40);
-			Diamond dia = Make.Add<Diamond>(d);
-			dia.Score = 10;
-			dia.PickUpColor = Blue;
-			dia.MyParticle = particle(d);
-		}
+		for (int i = 0; i < 2; i++) AddDiamond(rt, "Diamond" + i, 400 + 70 * i, 40);
 		GameObject h = pickup(rt, "Heart", 600, 40);
 		Heart heart = Make.Add<Heart>(h);
 		heart.Score = 50;
 		heart.PickUpColor = Red;
 		heart.MyParticle = particle(h);
-		GameObject p = pickup(rt, "PuzzlePiece", 800, 200);
-		PuzzlePiece piece = Make.Add<PuzzlePiece>(p);
-		piece.Score = 100;
-		piece.PickUpColor = Color.yellow;
-		piece.MyParticle = particle(p);
+		AddPuzzle(rt, "PuzzlePiece", 800, 200);
 		GameObject s = pickup(rt, "Star", 1100, 40);
 		GodMode star = Make.Add<GodMode>(s);
 		star.PickUpColor = Color.white;
@@ -58,6 +42,25 @@ public static class Pickups
 
 		fish(rt, "BackFish", 900, 350, false, 0);
 		fish(rt, "ShareFish", 2800, 350, true, 1);
+		Level.Flag(rt, 3900);
+	}
+
+	public static void AddDiamond(Transform rt, string name, float x, float y)
+	{
+		GameObject d = pickup(rt, name, x, y);
+		Diamond dia = Make.Add<Diamond>(d);
+		dia.Score = 10;
+		dia.PickUpColor = Blue;
+		dia.MyParticle = particle(d);
+	}
+
+	public static void AddPuzzle(Transform rt, string name, float x, float y)
+	{
+		GameObject p = pickup(rt, name, x, y);
+		PuzzlePiece piece = Make.Add<PuzzlePiece>(p);
+		piece.Score = 100;
+		piece.PickUpColor = Color.yellow;
+		piece.MyParticle = particle(p);
 	}
 
 	static GameObject pickup(Transform rt, string name, float x, float y)
