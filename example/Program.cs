@@ -51,7 +51,7 @@ public static class Program
 		throw new FormatException();
 	}
 
-	static bool run(string[] w)
+	public static bool run(string[] w)
 	{
 		switch (w[0])
 		{
@@ -61,7 +61,8 @@ public static class Program
 			case "tap": case "down": case "up":
 				bool found = false;
 				Vector3? p = uiPoint(int.Parse(w[1]), int.Parse(w[2]), ref found);
-				if (p == null) { Console.WriteLine((found ? "[Example] UI object " : "[Example] no active UI object ") + w[1] + " " + w[2] + (found ? " is not on screen" : "")); return true; }
+				string ids = w[1] + " " + w[2];
+				if (p == null) { Console.WriteLine(found ? "[Example] UI object " + ids + " is not on screen" : "[Example] no active UI object " + ids); return true; }
 				if (w[0] != "up") mouse(p.Value, true);
 				if (w[0] == "tap") { mouse(p.Value, true); mouse(p.Value, true); }
 				if (w[0] != "down") { mouse(p.Value, false); Host.Step(); }

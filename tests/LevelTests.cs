@@ -297,7 +297,7 @@ public class LevelTests
 		Host.Run(1f);
 		StartRun();
 		FallingPlatform fp = null;
-		foreach (GameObject go in Host.Objects) if (go.GetComponent<FallingPlatform>()) fp = go.GetComponent<FallingPlatform>();
+		foreach (GameObject go in Host.Objects) fp = fp ?? go.GetComponent<FallingPlatform>();
 		Put(2500, 200);
 		Host.Run(1.5f);
 		Assert.False(fp.gameObject.active);

@@ -197,7 +197,7 @@ public class MenuTests : IDisposable
 	{
 		Begin("MainMenu");
 		Host.Run(1.5f);
-		typeof(Program).GetMethod("run", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { new[] { "tap", "30", "0" } });
+		Program.run(new[] { "tap", "30", "0" });
 		Assert.Contains("UI object 30 0 is not on screen", Log);
 		Assert.Empty(Host.Exceptions);
 	}

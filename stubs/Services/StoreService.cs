@@ -14,9 +14,11 @@ public static class StoreService
 	public static void Purchase(string productId)
 	{
 		Debug.Log("[Store] purchase " + productId + (AnswerPaid ? ": paid" : ": not paid"));
-		if (AnswerPaid && PurchaseSucceeded != null)
-			PurchaseSucceeded(productId);
-		else if (!AnswerPaid && PurchaseFailed != null)
+		if (AnswerPaid)
+		{
+			if (PurchaseSucceeded != null) PurchaseSucceeded(productId);
+		}
+		else if (PurchaseFailed != null)
 			PurchaseFailed("no payment in this build");
 	}
 
