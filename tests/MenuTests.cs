@@ -239,7 +239,7 @@ public class MenuTests : IDisposable
 		Tap(15, 0, 1);
 		Assert.True(Shown("SocialItems"));
 		Tap(16, 0);
-		Assert.Contains("OpenURL http://www.facebook.com/avasquest", Log);
+		Assert.Contains("OpenURL " + PortalManager.Instance.GetFacebookURLString(), Log);
 		Assert.Equal(0, Ach(AchievementsList.ava_fblike));
 		Host.SendToAll("OnApplicationFocus", false);
 		Assert.Equal(100, Ach(AchievementsList.ava_fblike));

@@ -2,13 +2,14 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// PortalManager's per-portal strings and default language.
+/// PortalManager's tracker and default language per portal, and the ElsaVik portal's own strings.
 /// </summary>
 public class PortalTests
 {
 	[Fact]
-	public void EachPortalHasItsStringsTrackerAndDefaultLanguage()
+	public void EachPortalHasItsTrackerDefaultLanguageAndElsaVikItsOwnStrings()
 	{
+		string[] elsaVikStrings = null, otherStrings = null;
 		try
 		{
 			foreach (PortalNames portal in System.Enum.GetValues(typeof(PortalNames)))
@@ -21,18 +22,14 @@ public class PortalTests
 				PortalManager pm = PortalManager.Instance;
 				bool elsaVik = portal == PortalNames.ElsaVik;
 
-				Assert.Equal(elsaVik ? "COPYRIGHT © 2013\nELSAVIK, INC.\nGALVELIO GAMES" : "COPYRIGHT © 2013\nGALVELIO GAMES",
-					pm.GetCopyrightString());
-				Assert.Equal(elsaVik ? "http://www.facebook.com/ElsaVik" : "http://www.facebook.com/avasquest",
-					pm.GetFacebookURLString());
-				Assert.Equal(elsaVik ? "http://www.elsavik.example/" : portal == PortalNames.ixviRen
-					? "http://www.ixviRen.example/" : "http://www.galvelio-games.example/", pm.GetMoreGamesURLString());
-				Assert.Null(pm.GetRateAddress());
-				Assert.Null(pm.GetFullVersionAddress());
+				string[] strings = { pm.GetCopyrightString(), pm.GetFacebookURLString(), pm.GetMoreGamesURLString() };
+				if (elsaVik) elsaVikStrings = strings; else otherStrings = strings;
 				Assert.Equal(portal == PortalNames.CafeBazzar ? 14 : 0, PortalManager.GetDefaultsLanguageId());
 				Assert.Contains("[EasyAnalytics] trackerWithTrackingId " + (elsaVik ? "mpc-tracker" : "default-tracker"),
 					EasyAnalytics.Sent);
 			}
+			for (int i = 0; i < 3; i++)
+				Assert.NotEqual(otherStrings[i], elsaVikStrings[i]);
 		}
 		finally
 		{

@@ -2,14 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// Level scenes: Build makes what every level has and returns the level root for builders to add
-/// their own objects; Register registers the example levels "1" to "10" (scene "0" is the story). A level loads its back scene
+/// their own objects; Register registers the example level for "1" to "35" but those with a scene of their own
+/// ("0" is the story; the bosses, enemies and pickups have theirs). A level loads its back scene
 /// and the share scene (Menu registers them).
 /// World units are GUI pixels: the game camera shows 1136 x 640, the ground top is at y 0.
 /// </summary>
 public static class Level
 {
 	public const int PlatformLayer = 8;
-	public const int FirstLevel = 1, LastLevel = 10;
+	public const int FirstLevel = 1, LastLevel = 35;
 
 	public static GameObject Build(int levelId, BackScnenNames back)
 	{
@@ -133,7 +134,8 @@ public static class Level
 	{
 		for (int i = FirstLevel; i <= LastLevel; i++) {
 			int id = i;
-			Host.RegisterScene(id.ToString(), () => buildExample(id));
+			if (System.Array.IndexOf(new[] { Bosses.WitchLevel, Enemies.Scene, Pickups.Scene, Bosses.WormLevel }, id.ToString()) < 0)
+				Host.RegisterScene(id.ToString(), () => buildExample(id));
 		}
 	}
 
