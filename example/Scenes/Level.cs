@@ -132,9 +132,10 @@ public static class Level
 
 	public static void Register()
 	{
+		string[] ownScenes = { Bosses.WitchLevel, Enemies.Scene, Pickups.Scene, Bosses.WormLevel };
 		for (int i = FirstLevel; i <= LastLevel; i++) {
 			int id = i;
-			if (System.Array.IndexOf(new[] { Bosses.WitchLevel, Enemies.Scene, Pickups.Scene, Bosses.WormLevel }, id.ToString()) < 0)
+			if (System.Array.IndexOf(ownScenes, id.ToString()) < 0)
 				Host.RegisterScene(id.ToString(), () => buildExample(id));
 		}
 	}
