@@ -11,10 +11,15 @@ public static class Level
 {
 	public const int PlatformLayer = 8;
 	public const int FirstLevel = 1, LastLevel = 35;
+	static GameObject _nextButton;
 
 	public static GameObject Build(int levelId, BackScnenNames back)
 	{
 		Managers.Build();
+		// The win menu offers Next only where the table UI_Manager's Next loads holds a level.
+		MainManager main = Managers.Root.GetComponent<MainManager>();
+		int[] next = PortalManager.IsFullVersion ? main.NextUnlockLevelsFullArr : main.NextUnlockLevelsDemoArr;
+		_nextButton.SetActiveRecursively(next[levelId] > 0);
 		GameObject root = Make.Obj("Level" + levelId);
 		Transform rt = root.transform;
 
@@ -180,7 +185,10 @@ public static class Level
 		gui.WinTrophiesArr = new[] { Make.Obj("TimeTrophy", win, -250, 100), Make.Obj("PuzzleTrophy", win, 250, 100) };
 		string[] names = { "Retry", "Menu", "Next", "Facebook", "Twitter" };
 		int[] ids = { 6, 7, 9, 10, 11 };
-		for (int i = 0; i < 5; i++) button(win, names[i], 6, ids[i], 80, -300 + 150 * i, -150);
+		for (int i = 0; i < 5; i++) {
+			GameObject b = button(win, names[i], 6, ids[i], 80, -300 + 150 * i, -150);
+			if (ids[i] == 9) _nextButton = b;
+		}
 	}
 
 	static GameObject button(Transform parent, string name, int id, int secondId, float size, float x = 0, float y = 0)
