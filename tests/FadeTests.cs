@@ -32,6 +32,8 @@ public class FadeTests
 		Scene(() =>
 		{
 			move = Make.Add<MoveToFade>(Make.Obj("Move", null, 0, 0, 5));
+			// Turned around, it still heads for EndPosition in its parent's space.
+			move.transform.localEulerAngles = new Vector3(0, 0, 180);
 			move.MoveToDataArr = new[] { new MoveToData { MyFadeGroup = g, Duration = 1, Delay = 0.5f, EndPosition = new Vector2(100, 50) } };
 			rotate = Make.Add<RotateByFade>(Make.Obj("Rotate"));
 			rotate.RotateByFadeDataArr = new[] { new RotateByFadeData { MyFadeGroup = g, Duration = 1, Speed = 90 } };

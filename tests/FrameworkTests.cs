@@ -55,16 +55,22 @@ public class FrameworkTests
 		CoreManager.Instance.OnGameStateEvent += s => seen.Add(s + "/" + CoreManager.Instance.CurrentState);
 		state(GameState.PauseGame);
 		Assert.False(on.enabled);
+		// A second pause before the resume keeps what ran before the first.
+		state(GameState.PauseGame);
 		state(GameState.ResumeGame);
 		Assert.True(on.enabled);
 		Assert.False(off.enabled);
+		// Swapped after the resume: the next pause goes by what runs now.
+		on.enabled = false;
+		off.enabled = true;
 		state(GameState.CloseGame);
-		Assert.False(on.enabled);
+		Assert.False(off.enabled);
 		state(GameState.StartGame);
-		Assert.True(on.enabled);
+		Assert.True(off.enabled);
+		Assert.False(on.enabled);
 		state(GameState.ResetGame);
 		state(GameState.LevelStarted);
-		Assert.Equal(new[] { "PauseGame/PauseGame", "ResumeGame/ResumeGame", "CloseGame/CloseGame", "StartGame/StartGame",
+		Assert.Equal(new[] { "PauseGame/PauseGame", "PauseGame/PauseGame", "ResumeGame/ResumeGame", "CloseGame/CloseGame", "StartGame/StartGame",
 			"ResetGame/ResetGame", "LevelStarted/LevelStarted" }, seen);
 	}
 
@@ -72,9 +78,13 @@ public class FrameworkTests
 	public void WaitsFireOnTheirOwnClockEarliestFirstOnePerFrame()
 	{
 		core(root => Make.Add<WaitManager>(root).MaxWaitItem = 3);
-		Host.Step(Dt);
 		WaitManager w = WaitManager.Instance;
 		List<string> fired = new List<string>();
+		// Asked for before the manager's Start, as another script's Awake or Start may.
+		w.Wait(Dt, c => fired.Add("S@" + Time.frameCount));
+		Host.Step(Dt);
+		Assert.Equal(new[] { "S@1" }, fired);
+		fired.Clear();
 		w.Wait(0.25f, c => fired.Add("A" + c + "@" + Time.frameCount), 1);
 		w.Wait(0.25f, c => fired.Add("B" + c + "@" + Time.frameCount), 2);
 		w.Wait(0.125f, c =>
@@ -91,10 +101,19 @@ public class FrameworkTests
 		steps(6);
 		Assert.Equal(new[] { "C3@5", "A1@17", "B2@18", "D0@19" }, fired);
 
+		// A wait asked for during a pause, with another pending, keeps to the paused clock and goes first.
+		w.Wait(0.25f, c => fired.Add("G@" + Time.frameCount));
+		state(GameState.PauseGame);
+		w.Wait(Dt, c => fired.Add("H@" + Time.frameCount));
+		steps(10);
+		state(GameState.ResumeGame);
+		steps(10);
+		Assert.Equal(new[] { "H@30", "G@37" }, fired.GetRange(4, fired.Count - 4));
+
 		w.Wait(Dt, c => fired.Add("F"));
 		state(GameState.ResetGame);
 		steps(4);
-		Assert.Equal(4, fired.Count);
+		Assert.Equal(6, fired.Count);
 		Assert.False(w.enabled);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -110,19 +129,20 @@ public class FrameworkTests
 				new AudioData { clip = Make.Clip("hit", 0.5f), count = 2 },
 				new AudioData { clip = Make.Clip("hum", 0.5f), count = 3, loop = true },
 				new AudioData { clip = Make.Clip("tick", 0.5f) } };
-			sm.SENDataArr = new[] { new AudioData { clip = Make.Clip("wind", 1) } };
-			sm.MusicDataArr = new[] { new AudioData { clip = Make.Clip("song", 1) } };
+			sm.SENDataArr = new[] { new AudioData { clip = Make.Clip("wind", 1) }, new AudioData { clip = Make.Clip("rain", 1) } };
+			sm.MusicDataArr = new[] { new AudioData { clip = Make.Clip("song", 1) }, new AudioData { clip = Make.Clip("tune", 1) } };
 			sm.SideDistance = 100;
 			sm.AudioListenerTransform = root.transform;
 		});
 		Host.Step(Dt);
 		AudioSource[] src = sm.GetComponentsInChildren<AudioSource>();
-		Assert.Equal(8, src.Length);
+		Assert.Equal(10, src.Length);
 		Assert.Equal(new[] { 0, 1, -1, 2, 5 }, new[] { sm.PlaySFX(0), sm.PlaySFX(0), sm.PlaySFX(0), sm.PlaySFX(1), sm.PlaySFX(2, 1, 150) });
 		Assert.Equal(1.5f, src[5].pan);
 		Assert.Equal(0.5f, src[5].volume);
 		steps(20);
 		Assert.Equal(-1, sm.PlaySFX(2, 1, 250));
+		Assert.False(sm.IsPlayingSFX(-1));
 		Assert.Equal(0, sm.PlaySFX(0));
 
 		Transform mover = Make.Obj("Mover", null, 50).transform;
@@ -144,12 +164,19 @@ public class FrameworkTests
 		sm.PlaySEN(0);
 		sm.PlayMusic(0);
 		steps(20);
-		Assert.False(src[6].isPlaying || src[7].isPlaying);
+		Assert.False(src[6].isPlaying || src[8].isPlaying);
+		sm.PlaySEN(1);
+		sm.PlayMusic(1);
+		// Another ambience or track stops the one playing.
+		sm.PlaySEN(0);
+		sm.PlayMusic(0);
+		Assert.False(src[7].isPlaying || src[9].isPlaying);
+		Assert.True(src[6].isPlaying && src[8].isPlaying);
 
 		sm.MusicVolume = 0.5f;
 		sm.SFX_SENVolume = 0;
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("MusicVolume"));
-		Assert.Equal(0.5f, src[7].volume);
+		Assert.Equal(0.5f, src[8].volume);
 		Assert.Equal(0f, PlayerPrefs.GetFloat("SFX_SENVolume", 1));
 		Assert.Equal(-1, sm.PlaySFX(0));
 		Assert.Equal(3, sm.PlaySFX(1));

@@ -214,7 +214,7 @@ public class MenuTests : IDisposable
 		float x = left.position.x;
 		Drag(19, 100);
 		Assert.Equal(x + 100, left.position.x, 1);
-		Drag(22, 200);
+		Drag(22, -200);
 		Assert.Equal(0.5f, MainMenu.Instance.ControlButtonsSprArr[2].color.a, 2);
 		Tap(17, 0, 1);
 		Assert.Equal(x + 100, MainManager.Instance.ButtonPositionsArr[0].x, 1);
@@ -226,8 +226,9 @@ public class MenuTests : IDisposable
 		Assert.Equal(x + 100, left.position.x, 1);
 		Tap(18);
 		Assert.Equal(x, left.position.x);
-		Assert.Equal(0, MainMenu.Instance.ControlsVisibilitySlider.SliderValue);
-		Assert.Equal(0, MainMenu.Instance.ControlButtonsSprArr[0].color.a);
+		// The scene's default alpha, which a first run also starts from.
+		Assert.Equal(1, MainMenu.Instance.ControlsVisibilitySlider.SliderValue);
+		Assert.Equal(1, MainMenu.Instance.ControlButtonsSprArr[0].color.a);
 		Assert.Empty(Host.Exceptions);
 	}
 

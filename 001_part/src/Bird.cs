@@ -170,16 +170,18 @@ public class Bird : AirEnemy
                     if( _mainCharacterTransform.position.x > _transform.position.x )
                     {
                         setDir( true );
+                        RaiseSpeedX = Mathf.Abs( RaiseSpeedX );
+                        FallSpeedX = Mathf.Abs( FallSpeedX );
                         if( MyBomb )
                             MyBomb.SpriteTransform.rotation = Quaternion.Euler( 0, 0, MyBomb.RightRotationZ );
                     }
                     else
                     {
                         setDir( false );
-                        // Facing left flips both X speeds; ResetMe takes their absolute values
-                        // again.
-                        RaiseSpeedX = -RaiseSpeedX;
-                        FallSpeedX = -FallSpeedX;
+                        // Facing left makes both X speeds negative, however often a parked bird is
+                        // activated; facing right and ResetMe make them positive again.
+                        RaiseSpeedX = -Mathf.Abs( RaiseSpeedX );
+                        FallSpeedX = -Mathf.Abs( FallSpeedX );
                     }
 
                     if( MyBomb )

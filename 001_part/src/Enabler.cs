@@ -52,7 +52,7 @@ public class Enabler : MonoBehaviour
 
 		if( IEnableTarget )
 		{
-			if( IEnableTarget.gameObject == this )
+			if( IEnableTarget.gameObject == gameObject )
 				Debug.LogWarning( "don't do this!" );
 			_iEnableTarget = IEnableTarget.GetComponent( typeof( IEnableObject ) ) as IEnableObject;
 		}

@@ -30,10 +30,10 @@ public class EnemyHitObject : MonoBehaviour, IHitObject {
 		//The order of all the first three if statement should not be changed - 1) being touch from above 2) overlaping range is not too small 3) and from above refer to hori movement direction
 		if(_collider.bounds.min.y < otherBounds.min.y){
 			if(_enemy.EnemySpeed.y > MainCharacter.Instance.Speed.y){
-				// Horizontal overlap, or the two moving toward each other, on each side.
-				if(_collider.bounds.max.x > otherBounds.min.x || _enemy.EnemySpeed.x <= 0 && MainCharacter.Instance.Speed.x > 0)
+				// More than minHorizontalOverlapToHit of overlap, or the two moving toward each other, on each side.
+				if(_collider.bounds.max.x - otherBounds.min.x > minHorizontalOverlapToHit || _enemy.EnemySpeed.x <= 0 && MainCharacter.Instance.Speed.x > 0)
 				{
-					if(otherBounds.max.x > _collider.bounds.min.x || _enemy.EnemySpeed.x >= 0 && MainCharacter.Instance.Speed.x < 0)
+					if(otherBounds.max.x - _collider.bounds.min.x > minHorizontalOverlapToHit || _enemy.EnemySpeed.x >= 0 && MainCharacter.Instance.Speed.x < 0)
 					{
 						//_enemy.OnUpHit may increase the SpeedIndex
 						bool result = _enemy.OnUpHit(otherPos);

@@ -151,7 +151,6 @@ public class MainManager : MonoBehaviour {
 
         _reference = this;
 
-        ControlDefaultAlpha = 0;
         // World-space width and height of the main camera view, used to place the default controls
         // relative to the screen edges.
         Vector2 gameScreen = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, 0)) - Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0));

@@ -52,8 +52,8 @@ public class MoveToFade : FadeBase {
 
 	//a simple 2d fake gravity trace
 	private void Update(){
-		// Translate is in local space, so the path follows the object's rotation.
-		_transform.Translate(_speed.x * Time.deltaTime, _speed.y * Time.deltaTime, 0);
+		// Moves in the parent's space, where the offset to EndPosition was measured.
+		_transform.localPosition += new Vector3(_speed.x * Time.deltaTime, _speed.y * Time.deltaTime, 0);
 
         if (Time.time > _bounceTime) {
             // One frame at the crossover keeps speed unchanged before the second acceleration

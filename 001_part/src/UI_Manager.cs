@@ -202,15 +202,15 @@ public class UI_Manager : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Clears every movement flag on the character, but only while playing, so no input stays stuck
-	/// on it.
+	/// Clears every movement flag on the character and the pressed flags, but only while playing, so
+	/// no input stays stuck on it and a key still held counts as pressed again.
 	/// </summary>
 	void cancelKeys() {
 		switch (_keyState) {
 		case KeyStates.playing:
 			MainCharacter.Instance.Left = MainCharacter.Instance.Right =
 			MainCharacter.Instance.Jump = MainCharacter.Instance.JumpHold =
-			MainCharacter.Instance.Shoot = false;
+			MainCharacter.Instance.Shoot = _leftPressed = _rightPressed = _jumpPressed = _shootPressed = false;
 			break;
 		}
 	}

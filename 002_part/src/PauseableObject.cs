@@ -26,13 +26,13 @@ public abstract class PauseableObject : MonoBehaviour {
             // A component that was disabled before the pause stays disabled on resume.
             if (_lastState) {
                 OnPauseResume (_lastState);
+                _lastState = false;
             }
             break;
         case GameState.PauseGame:
         case GameState.CloseGame:
-            // Saved before turning off; pausing twice in a row would record false and lose the
-            // first state.
-            _lastState = this.enabled;
+            // Saved before turning off; a second pause before a resume keeps the first state.
+            _lastState = _lastState || this.enabled;
             if (this.enabled) {
                 OnPauseResume (false);
             }

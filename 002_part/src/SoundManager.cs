@@ -316,8 +316,10 @@ public class SoundManager : PauseableObject {
         if (SFX_SENVolume == 0) {
             return;
         }
-        // Asking for the ambience already playing does nothing, so it does not restart.
+        // Asking for the ambience already playing does nothing, so it does not restart; another
+        // one stops it first.
         if (id != _playingSENId) {
+            StopSEN ();
             _playingSENId = id;
             _sensArr [id].Play ();
         }
@@ -345,6 +347,7 @@ public class SoundManager : PauseableObject {
         }
         // Same rule as PlaySEN: a repeat request for the current track does not restart it.
         if (id != _playingMusicId) {
+            StopMusic ();
             _playingMusicId = id;
             _musicsArr [id].Play ();
         }
@@ -403,12 +406,18 @@ public class SoundManager : PauseableObject {
         if (index >= 0) {
             _fxUserVolumesArr [index] = volumeValue;
             _sfxsArr [index].volume = volumeValue * _shortVolumesArr [index];
+            // A source that follows a transform takes the new volume from its tracking slot.
+            for (int i = 0; i < _maxMovingObjLength; i++) {
+                if (_movingObjTrsArr [i] && _movingObjAudSrcIndexArr [i] == index) {
+                    _movingObjVolumsArr [i] = _shortVolumesArr [index] * volumeValue;
+                }
+            }
         }
     }
     
     // if we want the playsound and then jump call this method
     public bool IsPlayingSFX (int index) {
-        return _sfxsArr [index].isPlaying;
+        return index >= 0 && _sfxsArr [index].isPlaying;
     }
     
     // if we want the playsen and then jump call this method
@@ -425,8 +434,9 @@ public class SoundManager : PauseableObject {
         for (int i = 0; i < SFXDataArr.Length; i++) {
             for (int j = _fishStartIndexArr [i], jEnd = _fishStartIndexArr [i] + SFXDataArr [i].count; j < jEnd; j++) {
                 // Stores the volume before user scaling so later calls can multiply in the
-                // per-call volume.
-                _sfxsArr [j].volume = _shortVolumesArr [j] = SFX_SENVolume * SFXDataArr [i].volume;
+                // per-call volume, kept here for a playing source.
+                _shortVolumesArr [j] = SFX_SENVolume * SFXDataArr [i].volume;
+                _sfxsArr [j].volume = _shortVolumesArr [j] * _fxUserVolumesArr [j];
             }
         }
         // Moving sounds take their new base volume on the next Update, where distance falloff is

@@ -46,8 +46,9 @@ public class WaitManager : PauseableObject {
     
     protected override void Start () {
         base.Start ();
-        // Stays disabled until the first Wait, so Update never reads _firstIndex while it is -1.
-        this.enabled = false;
+        // Stays disabled until the first Wait (one made before this Start keeps it on), so Update
+        // never reads _firstIndex while it is -1.
+        this.enabled = _firstIndex >= 0;
     }
     
     public override void onGameState (GameState state) {
@@ -104,11 +105,13 @@ public class WaitManager : PauseableObject {
                 _timeLimits [i].finished = finishedMethod;
                 _timeLimits [i].count = count;
                 _timeLimits [i].arg = arg;
-                // When disabled there is no current first item, so the new one becomes first
-                // without reading index -1.
-                if (!this.enabled || _timeLimits [i].finishTime < _timeLimits [_firstIndex].finishTime)
+                // With no current first item the new one becomes first without reading index -1,
+                // and the idle clock starts; paused with items pending, it stays off until resume.
+                if (_firstIndex < 0)
+                    this.enabled = true;
+                if (_firstIndex < 0 || _timeLimits [i].finishTime < _timeLimits [_firstIndex].finishTime)
                     _firstIndex = i;
-                this.enabled = _foundFreePlace = true;
+                _foundFreePlace = true;
                 // Ends the loop after the first free slot is used.
                 i = _timeLimits.Length;
             }

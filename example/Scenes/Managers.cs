@@ -65,6 +65,7 @@ public static class Managers
 		MainManager main = Make.Add<MainManager>(Root);
 		main.ButtonsDefaultsPosX = 80;
 		main.ButtonsDefaultsPosY = -250;
+		main.ControlDefaultAlpha = 1;
 		main.NumberOfLevelScenes = LevelCount;
 		main.NumberOfChapters = 3;
 		main.MinPuzzleToUnlockBonus = 10;
