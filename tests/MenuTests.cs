@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 4: the splash, the main menu screens, level selection, the popups and the back scenes,
+/// The splash, the main menu screens, level selection, the popups and the back scenes,
 /// driven by taps on the scenes of example/Scenes/Menu.cs.
 /// </summary>
 public class MenuTests : IDisposable
@@ -437,7 +437,7 @@ public class MenuTests : IDisposable
 		Assert.DoesNotContain(Host.Objects, g => g.name == "Ice-Back");
 		Assert.Single(Host.Objects, g => g.name == "Cave-Back");
 		Assert.Single(Host.Objects, g => g.name == "ShareScene");
-		Assert.Equal(2, MainManager.Instance.LoadedBackSceneId);
+		Assert.Equal((int)BackScnenNames.Cave, MainManager.Instance.LoadedBackSceneId);
 		Assert.Empty(Host.Exceptions);
 	}
 }

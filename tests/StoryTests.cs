@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 9: the beginning story (scene "0" of example/Scenes/Story.cs) plays its panels and loads
+/// The beginning story (scene "0" of example/Scenes/Story.cs) plays its panels and loads
 /// level "1" the first time, the main menu after; skipping ends it at once with one load.
 /// </summary>
 public class StoryTests

@@ -27,7 +27,7 @@ public class Bird : AirEnemy
     float _curVeclocity;
 
     Transform _bombTransform;
-    Vector3 _bombResetLocalTransform;
+    Vector3 _bombResetLocalPosition;
     GameObject _bombGameObject;
 
     bool _raise = true;
@@ -47,7 +47,7 @@ public class Bird : AirEnemy
             BombEnabler.active = false;
             _bombGameObject = MyBomb.gameObject;
             _bombTransform = MyBomb.transform;
-            _bombResetLocalTransform = _bombTransform.localPosition;
+            _bombResetLocalPosition = _bombTransform.localPosition;
         }
     }
 
@@ -79,7 +79,7 @@ public class Bird : AirEnemy
             // bomb rides along again.
             MyBomb.BombExplosion.SetActiveRecursively( false );
             _bombTransform.parent = _transform;
-            _bombTransform.localPosition = _bombResetLocalTransform;
+            _bombTransform.localPosition = _bombResetLocalPosition;
         }
     }
     

@@ -167,14 +167,14 @@ public class Elevator : PauseableObject, IEnableObject {
 			_deltaPos + EnablerBoxCollider.size.x,
 			EnablerBoxCollider.size.z);
 
-		float _angle = Vector3.Angle (EndTransform.position - _transform.position, CoreManager.Vector3Up);
+		float angle = Vector3.Angle (EndTransform.position - _transform.position, CoreManager.Vector3Up);
 
 		// Vector3.Angle is unsigned, so the sign is set by which side the end lies on.
 		if (EndTransform.position.x > _transform.position.x) {
-			_angle = -_angle;
+			angle = -angle;
 		}
 
-		EnablerBoxCollider.transform.Rotate (0f, 0f, _angle);
+		EnablerBoxCollider.transform.Rotate (0f, 0f, angle);
 		
 		// The lift stays still until the enabler switches it on.
 		this.enabled = false;

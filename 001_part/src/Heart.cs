@@ -62,7 +62,7 @@ public class Heart : MonoBehaviour {
 		} else if(c.CompareTag(GameSceneManager.Instance.MainCharacterTag)) {
 
 			// Fullness is read before UpdateHeart, which may change it.
-			bool _wasFull = MainCharacter.Instance.HasAllHearts;
+			bool wasFull = MainCharacter.Instance.HasAllHearts;
 
 			// The heart is left in place if UpdateHeart returns false.
 			if (MainCharacter.Instance.UpdateHeart(
@@ -71,7 +71,7 @@ public class Heart : MonoBehaviour {
 				
 				GameSceneManager.Instance.GotAnyHeart = true;
 
-				if (_wasFull) {
+				if (wasFull) {
 
 					SocialManager.Instance.ReportAchievementProgress (AchievementsList.ava_gethearwhilefull, 10f);
 

@@ -9,15 +9,15 @@ public class Hole : MonoBehaviour {
 
 	void Start () {
 
-		RaycastHit _hit = new RaycastHit ();
+		RaycastHit hit = new RaycastHit ();
 
 		// Safe is dropped to half the character's height above the platform below, plus one
 		// maximal frame of fall under gravity G so the landing is caught.
-		if (Physics.Raycast (Safe.position, CoreManager.Vector3Down, out _hit, Mathf.Infinity, GameSceneManager.Instance.PlatformLayer)) {
+		if (Physics.Raycast (Safe.position, CoreManager.Vector3Down, out hit, Mathf.Infinity, GameSceneManager.Instance.PlatformLayer)) {
 
 			Safe.Translate (
 				0f,
-				MainCharacter.Instance.collider.bounds.size.y / 2f - _hit.distance + 0.5f * GameSceneManager.Instance.G * Time.maximumDeltaTime * Time.maximumDeltaTime,
+				MainCharacter.Instance.collider.bounds.size.y / 2f - hit.distance + 0.5f * GameSceneManager.Instance.G * Time.maximumDeltaTime * Time.maximumDeltaTime,
 				0f);
 		} else {
 			Debug.LogError ("there is no platform collider beneath Safe!", Safe);

@@ -22,7 +22,7 @@ public class ItemScroller : UI_BaseClass {
 	private Vector3 _normalizedMoveDirVector;
 	
 	private Vector3 _lastTouchPosition;
-	private Vector3 _lastTouchPosition2;
+	private Vector3 _touchPositionBeforeLast;
 
 	private Vector3 _tVector3;
 	
@@ -169,7 +169,7 @@ public class ItemScroller : UI_BaseClass {
 			
 			stopMove();
 			
-			_lastTouchPosition2 = _lastTouchPosition = _firstTouchPosition = mouseOrTouchEvent.pos;
+			_touchPositionBeforeLast = _lastTouchPosition = _firstTouchPosition = mouseOrTouchEvent.pos;
 			break;
 			
 		case MouseOrTouchType.TouchingOrHold :
@@ -233,7 +233,7 @@ public class ItemScroller : UI_BaseClass {
 				_canItemSelected = true;
 			}
 			
-			_lastTouchPosition2 = _lastTouchPosition;
+			_touchPositionBeforeLast = _lastTouchPosition;
 			_lastTouchPosition = mouseOrTouchEvent.pos;
 			
 			if(_canItemSelected)
@@ -251,7 +251,7 @@ public class ItemScroller : UI_BaseClass {
 			
 			// The release speed comes from the movement since the event before last, which evens
 			// out a final frame with little or no motion.
-			_tFloat = Vector2.Dot(_normalizedMoveDirVector , (Vector2)(mouseOrTouchEvent.pos - _lastTouchPosition2));
+			_tFloat = Vector2.Dot(_normalizedMoveDirVector , (Vector2)(mouseOrTouchEvent.pos - _touchPositionBeforeLast));
 			if(_tFloat != 0f && !_canItemSelected) {
 				_moveSpeed = ((_normalizedMoveDirVector * _tFloat)).magnitude / Time.deltaTime * Mathf.Sign(_tFloat);
 			} else {

@@ -480,10 +480,10 @@ public class MainManager : MonoBehaviour {
 
     public int GetTotalScore()
     {
-        int cnt = 0;
-        foreach (int number in _levelScoresArr)
-            cnt += number;
-        return cnt;
+        int total = 0;
+        foreach (int score in _levelScoresArr)
+            total += score;
+        return total;
     }
     #endregion
 

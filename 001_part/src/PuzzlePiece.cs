@@ -70,7 +70,7 @@ public class PuzzlePiece : MonoBehaviour
 			SoundManager.Instance.PlaySFX( 56, 1f );
 
 			GameSceneManager.Instance.GotPuzzle( true, _transform.position - GameSceneManager.Instance.GameCameraTransform.position );
-			GameSceneManager.Instance.ScorePopUpPool.Ready( _transform.position, Score.ToString(), 4);
+			GameSceneManager.Instance.ScorePopUpPool.Ready( _transform.position, Score.ToString(), (int)ScorePopUpColor.Yellow);
 
 			GameSceneManager.Instance.AddInGameScore( Score );
 

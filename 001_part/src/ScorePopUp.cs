@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Colour of a score pop-up; passed as an int to GameSceneManager.ScorePopUpPool.Ready and used as
-/// the index into ScorePopUp.ColorsArr (PuzzlePiece passes 4).
+/// the index into ScorePopUp.ColorsArr.
 /// </summary>
 public enum ScorePopUpColor {
 	White,

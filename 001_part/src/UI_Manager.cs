@@ -922,8 +922,8 @@ public class UI_Manager : MonoBehaviour {
 		case 20://Go to Level Button
 			if (mouseOrTouchEvent.type == MouseOrTouchType.DetouchOrMouseUp) {
 				
-				ItemScroller CS = UI_Object.GetComponent<ItemScroller>();
-				LevelIcon curLevelIcon = CS.ItemsArr[CS.CurrentItem].GetComponent<LevelIcon>();
+				ItemScroller levelScroller = UI_Object.GetComponent<ItemScroller>();
+				LevelIcon curLevelIcon = levelScroller.ItemsArr[levelScroller.CurrentItem].GetComponent<LevelIcon>();
 				
 				// An unlocked level loads and becomes the level the main menu focuses on next
 				// time.

@@ -105,10 +105,10 @@ public class WallnutBullet : Fish
     {
         if (c.CompareTag(GameSceneManager.Instance.ObstacleTag) || c.CompareTag(GameSceneManager.Instance.EnemyTag))
         {
-            IHitObject iHO = c.GetComponent(typeof(IHitObject)) as IHitObject;
-            if (iHO.IsActive)
+            IHitObject hitObject = c.GetComponent(typeof(IHitObject)) as IHitObject;
+            if (hitObject.IsActive)
             {
-                if (iHO.OnBulletHit(_transform.position))
+                if (hitObject.OnBulletHit(_transform.position))
                 {
                     GameSceneManager.Instance.PlayHitParticle(_transform.position, PlayType.NORMAL);
                 }
@@ -119,9 +119,9 @@ public class WallnutBullet : Fish
         }
         else if (c.CompareTag(GameSceneManager.Instance.BombTag))
         {
-            Bomb b = c.GetComponent<Bomb>();
+            Bomb bomb = c.GetComponent<Bomb>();
             // A bomb hit does not free the bullet, so it flies on.
-            b.Explode(BombExplodeType.NORMAL);
+            bomb.Explode(BombExplodeType.NORMAL);
         }else if (c.CompareTag(GameSceneManager.Instance.BlockTag))
         {
             Free = true;

@@ -49,7 +49,7 @@ public class InputManager : MonoBehaviour {
     }
     
     /// <summary>
-    /// Only mouse hits are checked here; checkTouchHits is never called from the shown code.
+    /// Only mouse hits are checked here; checkTouchHits is never called.
     /// </summary>
     private void Update () {
         checkMouseHits ();
